@@ -1,0 +1,30 @@
+using Sfs2X.Entities.Data;
+using Sfs2X.Protocol.Serialization;
+
+namespace com.renredex.goxlib.model.rummymeld
+{
+	/// <summary>
+	/// The request has no payload; only COMMAND_NAME identifies it.
+	/// </summary>
+	public class CReqdataIngamePickupNew: SerializableSFSType, IQWebGLWrapper
+	{
+		public static string COMMAND_NAME = "REQ_INGAME_PICKUP_NEW";
+
+		
+		public CReqdataIngamePickupNew()
+		{
+		}
+
+		public SFSObject Pack()
+		{
+			SFSObject sfs = new SFSObject ();
+
+			return sfs;
+		}
+
+		public void Unpack(ISFSObject p_data)
+		{
+		 
+		}
+	}
+}
