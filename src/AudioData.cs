@@ -1,5 +1,4 @@
 using UnityEngine;
-using RotaryHeart.Lib.SerializableDictionary;
 /// <summary>
 /// ScriptableObject holding the audio clip tables plus the string keys each screen transition and
 /// game event uses to pick a sound; fields stay public so Unity serializes them and they can be set

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using UnityEngine.UI.Extensions.ReorderableList;
+using static UnityEngine.UI.Extensions.ReorderableList;
 
 /// <summary>
 /// Owns the player's board rows, relays drag events to GameGUI, and finds, colours and scores melds

@@ -2,16 +2,8 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.UI.Extensions;
-using com.renredex.goxlib.model.game;
 using System;
-using com.renredex.goxlib.service;
-using com.renredex.goxlib.network.json.rest;
-using com.renredex.goxlib.util;
-using com.renredex.goxlib.model.game.rummy;
-using PopupConfig = com.renredex.goxlib.model.popup.PopupConfig;
 using com.renredex.goxlib.model.rummymeld;
-using com.renredex.goxlib.network.smartfox.request;
-using com.renredex.goxlib.network.smartfox.response;
 
 [Serializable]
 public class BoardStatus {

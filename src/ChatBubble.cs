@@ -5,7 +5,6 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using Util = Mkey.Util;
 
 /// <summary>
 /// A chat bubble that fades in, stays for CHAT_BUBBLE_DISPLAY_TIME seconds, fades out, then hides

@@ -18,7 +18,7 @@ public static class ColorX {
     /// Expects at least 6 hex digits after an optional '#', as RRGGBB or RRGGBBAA, and a shorter
     /// string throws. With 6 or 7 digits, alpha is 1.
     /// </summary>
-    public static Color FromHex(string color) {
+    public static Color FromHex(this string color) {
         color = color.TrimStart('#');
         // High nibble times 16 plus low nibble. For example "A0" gives 160/255.
         var R = ((HexToInt(color[1]) + (HexToInt(color[0])*16))/255f);

@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
-using Mkey;
 
 /// <summary>
 /// Displays one purchasable pack: icon, amount, price, old amount and tag. Assigning Data fills

@@ -1,5 +1,4 @@
 using System;
-using com.BeltaFen.Sharkey.UnityAPI;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,5 +1,4 @@
 using System;
-using FullSerializer;
 using UnityEngine;
 using Object = System.Object;
 

@@ -84,6 +84,7 @@ public class DailyBonusManager : MonoBehaviour
 		DailyBonusTimer.OnTimerStart += StartCountdown;
 		DailyBonusTimer.OnTimerTick += CountdownUpdate;
 		DailyBonusTimer.OnTimerComplete += StopCountdown;
+		EventManager.AddEventListener(CMessageDailyTimer.COMMAND_NAME, OnDailyBonusTimerReceived);
 	}
 
 	private void OnDailyBonusTimerReceived(object arg0)
@@ -194,6 +195,7 @@ public class DailyBonusManager : MonoBehaviour
 		if (this != null)
 		{
 			Debug.Log("Daily Bonus Button RemoveCallbacks...");
+			EventManager.RemoveEventListener(CMessageDailyTimer.COMMAND_NAME, OnDailyBonusTimerReceived);
 			if (DailyBonusTimer.OnTimerStart != null)
 			{
 				DailyBonusTimer.OnTimerStart -= StartCountdown;

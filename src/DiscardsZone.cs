@@ -6,8 +6,6 @@ using RektTransform;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using UpdateControls;
-using Util = UpdateControls.Util;
 using CanvasGroup = UnityEngine.CanvasGroup;
 using PointerEventData = UnityEngine.EventSystems.PointerEventData;
 

@@ -5,12 +5,9 @@ using System.Linq;
 using DG.Tweening;
 using SRF;
 using TMPro;
-using UI_Components;
 using UnityEngine.UI.Extensions;
 using UnityEngine;
 using UnityEngine.UI;
-using UpdateControls;
-using Util = UpdateControls.Util;
 using CanvasGroup = UnityEngine.CanvasGroup;
 using PointerEventData = UnityEngine.EventSystems.PointerEventData;
 

@@ -3,7 +3,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
 using Facebook.Unity;
-using Facebook.MiniJSON;
 using SimpleJSON;
 using com.renredex.goxlib.messages;
 

@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using SimpleJSON;
-using Michsky.UI.Dark;
-using Michsky.UI.Dark.Demo;
-using Mkey;
+using RektTransform;
 
 /// <summary>
 /// The shop screen. It parses the "payments" offers into GOX and chip lists and fills the matching

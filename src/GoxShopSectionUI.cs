@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
+using RektTransform;
 
 /// <summary>
 /// One scrolling list of credit items for a single GoxShopSection.

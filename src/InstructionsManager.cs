@@ -8,9 +8,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using EventManager = Overlord.EventManager;
 using Random = UnityEngine.Random;
-using Util = Overlord.Util;
 
 /// <summary>
 /// Slides an instruction banner in from below and colours it by type. A sticky instruction holds
@@ -217,7 +215,7 @@ public class InstructionsManager : MonoBehaviour
         else
         {
           // A null notice is reported to Bugsnag instead of thrown.
-          Overlord.Overlord.NotifyBugsnag(new Exception("InstructionManager OnNotice Exception: argument is null"));
+          Overlord.NotifyBugsnag(new Exception("InstructionManager OnNotice Exception: argument is null"));
         }
     }
 

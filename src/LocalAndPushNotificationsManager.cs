@@ -26,6 +26,6 @@ public class LocalAndPushNotificationsManager : MonoBehaviour {
 
     public void Log(object obj)
     {
-            Overlord.Util.Log("L&P Notifications | " + obj);
+            Util.Log("L&P Notifications | " + obj);
     }
 }

@@ -1,8 +1,7 @@
-using EventManager = Overlord.EventManager;
 
 
 /// <summary>
-/// Static wrappers that pair each named event with Overlord.EventManager.TriggerEvent. Each one
+/// Static wrappers that pair each named event with EventManager.TriggerEvent. Each one
 /// passes objData through unchanged, with null as the default.
 /// </summary>
 public class LocalEventDispatcher {
@@ -10,7 +9,7 @@ public class LocalEventDispatcher {
     public static void DispatchEvent(string eventString, object objData = null)
     {
         Log(eventString, objData);
-        Overlord.EventManager.TriggerEvent(eventString, objData);        
+        EventManager.TriggerEvent(eventString, objData);        
     }
 
     private static void Log(string eventString, object objData)
@@ -78,14 +77,14 @@ public class LocalEventDispatcher {
     {
         // When music is off, the request is dropped, not queued. Turning music on later does not
         // replay it.
-        if(Overlord.Overlord.MusicToggle)
+        if(Overlord.MusicToggle)
             DispatchEvent(EventManager.PLAY_LOOP_SOUND, objData);
     }
 
     public static void DispatchEvent_PlayOneShotSound(object objData = null)
     {
         // When sounds are off, one-shot sound requests are dropped.
-        if(Overlord.Overlord.SoundsToggle)
+        if(Overlord.SoundsToggle)
             DispatchEvent(EventManager.PLAY_ONE_SHOT_SOUND, objData);
     }
 
@@ -265,7 +264,7 @@ public class LocalEventDispatcher {
     public static void DispatchEvent_UserLogoutFacebook()
     {
         // Sends the FACEBOOK logout type as the payload of the general logout event.
-        DispatchEvent_UserLogout(Overlord.Overlord.LogoutType.FACEBOOK);
+        DispatchEvent_UserLogout(Overlord.LogoutType.FACEBOOK);
     }
 
 }

@@ -1,12 +1,10 @@
 using System.Collections;
 using System.Collections.Generic;
 using com.renredex.goxlib.messages.rummymeld;
-using Overlord;
 using Sfs2X.Entities.Data;
 using Sfs2X.Requests;
 using UnityEngine;
 using com.renredex.goxlib.model.rummymeld;
-using GameSession = Overlord.GameSession;
 
 /// <summary>
 /// Static store of the signed-in player's profiles, balances, shop, rooms, leaderboards and pending

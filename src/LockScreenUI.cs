@@ -4,6 +4,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
+using RektTransform;
 
 
 public class LockScreenContainer : MonoBehaviour {
@@ -147,6 +148,7 @@ public class LockScreenUI : ScreenUI {
         // The first instance found survives scene loads; any other removes its own GameObject.
         if (Instance == this) {
             DontDestroyOnLoad(this);
+            EventManager.AddEventListener(EventManager.USER_LOGOUT, OnUserLogout);
         } else {
             Destroy(gameObject);
         }

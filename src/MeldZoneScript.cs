@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Norrovan.Rummy;
-using Norrovan.Rummy.GUI;
 using RektTransform;
 using SRF;
 using UnityEngine;

@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Norrovan.Rummy;
-using Norrovan.Rummy.Audio;
 using SRF;
 using TMPro;
 using UnityEngine;

@@ -2,7 +2,6 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using Util = UpdateControls.Util;
 
 public class PlaySoundScript : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerExitHandler
 {
@@ -20,7 +19,7 @@ public class PlaySoundScript : MonoBehaviour, IPointerDownHandler, IPointerUpHan
 
     public void OnPointerClick()
     {
-        if (SoundTypeToBePlayed == AudioManager.SoundType.SFX)
+        if (SoundTypeToBePlayed == AudioManager.SoundType.ONE_SHOT)
         {
             PlaySoundClip(SoundKey);
         }

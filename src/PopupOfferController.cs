@@ -1,6 +1,7 @@
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
+using RektTransform;
 
 public class PopupOfferController : ScreenUI {
     public Button OfferWallButton;

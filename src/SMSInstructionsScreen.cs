@@ -1,5 +1,6 @@
 using DG.Tweening;
 using UnityEngine.UI;
+using RektTransform;
 
 public class SMSInstructionsScreen : ScreenUI
 {

@@ -3,8 +3,6 @@ using RektTransform;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using UpdateControls;
-using Util = UpdateControls.Util;
 
 public class StackedPileZone : MonoBehaviour
 {

@@ -4,7 +4,6 @@ using UnityEngine.UI.Extensions;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using Util = UpdateControls.Util;
 
 public class TrumpZone : MonoBehaviour, IPointerClickHandler
 {

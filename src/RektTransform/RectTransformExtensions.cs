@@ -73,6 +73,31 @@ namespace RektTransform {
 
     #endregion
 
+    #region Dimensions
+
+    /// <summary>
+    /// Width and height are read from rect and written through sizeDelta.
+    /// </summary>
+    public static class Dimensions {
+        public static float GetWidth(this RectTransform rt) {
+            return rt.rect.width;
+        }
+
+        public static float GetHeight(this RectTransform rt) {
+            return rt.rect.height;
+        }
+
+        public static void SetWidth(this RectTransform rt, float width) {
+            rt.sizeDelta = new Vector2(width, rt.sizeDelta.y);
+        }
+
+        public static void SetHeight(this RectTransform rt, float height) {
+            rt.sizeDelta = new Vector2(rt.sizeDelta.x, height);
+        }
+    }
+
+    #endregion
+
 }
 
 #endregion

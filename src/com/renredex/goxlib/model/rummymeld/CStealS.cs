@@ -22,7 +22,10 @@ namespace com.renredex.goxlib.model.rummymeld
 		public SFSObject Pack()
 		{
 			SFSObject sfs = new SFSObject ();
-
+			sfs.PutInt ("card", card);
+			sfs.PutInt ("player_index", player_index);
+			sfs.PutInt ("meld_index", meld_index);
+			sfs.PutInt ("meld_direction", meld_direction);
 			return sfs;
 		}
 

@@ -1,0 +1,6 @@
+/// <summary>
+/// A non-permanent shop item the player bought this session (LocalUserData.NewBoughtItems).
+/// </summary>
+public class ShopItem
+{
+}
