@@ -1,6 +1,7 @@
 using System;
 using Bugsnag;
 using UnityEngine;
+using UnityEngine.UI.Extensions;
 
 public class DiscardsZoneView : MonoBehaviour
 {
@@ -9,10 +10,10 @@ public class DiscardsZoneView : MonoBehaviour
 	/// </summary>
 	public Action<PieceScript> SendRequestDiscard;
 	
-    // Start is called before the first frame update
+    // A tile dropped on the discards' list is raised as a discard request.
     void Start()
     {
-        
+        GetComponent<ReorderableList>().OnElementDropped.AddListener(args => { if (args.ToList != args.FromList && args.PieceScript != null) SendRequestDiscard?.Invoke(args.PieceScript); });
     }
 
     // Update is called once per frame
