@@ -1,20 +1,54 @@
+using System;
+using System.IO;
+using System.Text;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
 // The engine stand-in is one static world, so tests run one at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>Base of every test: a clean engine world, and frame stepping.</summary>
+/// <summary>
+/// Base of every test: a clean engine world, frame stepping, and the console (what the scripts and the
+/// server stand-in log) captured so a test can read it.
+/// </summary>
 public abstract class EngineTest
 {
+    private static readonly StringBuilder Captured = new StringBuilder();
+
+    static EngineTest()
+    {
+        Console.SetOut(TextWriter.Synchronized(new StringWriter(Captured)));
+    }
+
     protected EngineTest()
     {
         Engine.Reset();
+        lock (Captured)
+            Captured.Clear();
+    }
+
+    /// <summary>Everything printed since the test began.</summary>
+    protected static string Output
+    {
+        get { lock (Captured) return Captured.ToString(); }
     }
 
     protected static void Frames(int count, float seconds = 1f / 30f)
     {
         for (int i = 0; i < count; i++)
             Engine.Tick(seconds);
+    }
+
+    /// <summary>Runs frames (with short real pauses, for the servers and web requests) until the condition holds.</summary>
+    protected static void WaitFor(Func<bool> condition, float timeoutSeconds = 10f)
+    {
+        DateTime end = DateTime.Now.AddSeconds(timeoutSeconds);
+        while (!condition())
+        {
+            Assert.True(DateTime.Now < end, "timed out waiting; output:\n" + Output);
+            Engine.Tick(1f / 30f);
+            Thread.Sleep(5);
+        }
     }
 }
