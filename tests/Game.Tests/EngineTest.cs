@@ -1,5 +1,8 @@
 using System;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Runtime.CompilerServices;
 using System.Text;
 using System.Threading;
 using UnityEngine;
@@ -15,6 +18,24 @@ using Xunit;
 public abstract class EngineTest
 {
     private static readonly StringBuilder Captured = new StringBuilder();
+
+    /// <summary>Before any setting is read: free loopback ports and a fresh data folder for this test run.</summary>
+    [ModuleInitializer]
+    internal static void UseOwnPortsAndDataFolder()
+    {
+        Environment.SetEnvironmentVariable("RUMMY_GAME_PORT", FreePort().ToString());
+        Environment.SetEnvironmentVariable("RUMMY_WEB_URL", "http://localhost:" + FreePort() + "/");
+        Environment.SetEnvironmentVariable("RUMMY_DATA", Directory.CreateTempSubdirectory("rummy-tests").FullName);
+    }
+
+    private static int FreePort()
+    {
+        TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+        listener.Stop();
+        return port;
+    }
 
     static EngineTest()
     {

@@ -130,10 +130,7 @@ public class MessagesTests
 
     static JsonObject ServerSession()
     {
-        DirectoryInfo dir = new DirectoryInfo(AppContext.BaseDirectory);
-        while (!Directory.Exists(Path.Combine(dir.FullName, "stubs")))
-            dir = dir.Parent;
-        return (JsonObject)JsonNode.Parse(File.ReadAllText(Path.Combine(dir.FullName, "stubs", "Server", "session.json")))["session"];
+        return (JsonObject)JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "session.json")))["session"];
     }
 
     [Fact]
