@@ -218,11 +218,12 @@ public class AssetLoader : MonoBehaviour
 						{
 							// A pending entry is moved into the active set before its download
 							// starts, so the cap check counts it.
-							_externalAssetRequests.Add(_pendingExternalAssetRequests.Last().Key, _pendingExternalAssetRequests.Last().Value);
-							_pendingExternalAssetRequests.Remove(_pendingExternalAssetRequests.Last().Key);
+							EdgeRequestActionData next = _pendingExternalAssetRequests.Last().Value;
+							_externalAssetRequests.Add(next.ExternalURL, next);
+							_pendingExternalAssetRequests.Remove(next.ExternalURL);
 							// The logNo of the finished request is reused for the one started from
 							// pending.
-							CallURLRequest(logNo, _externalAssetRequests.Last().Value.ExternalURL, _externalAssetRequests.Last().Value.CacheKey, _externalAssetRequests.Last().Value.SaveToDisk);
+							CallURLRequest(logNo, next.ExternalURL, next.CacheKey, next.SaveToDisk);
 						}
 					}
 		    }

@@ -176,8 +176,9 @@ public class GameGUI : MonoBehaviour
     private void ExpandBoard()
     {
         RectTransform board = GetBoardRectTransform();
-        board.DOKill();
-        _boardRestingPosition = board.anchoredPosition;
+        // A shrink still under way keeps the resting place it is heading for.
+        if (board.DOKill() == 0)
+            _boardRestingPosition = board.anchoredPosition;
         _boardExpanded = true;
         board.DOAnchorPosY(_boardRestingPosition.y + board.GetHeight() / 2f, BoardAnimTime).SetEase(Ease.InOutQuint);
         if (BoardManager.ExpandBoardButton != null)
@@ -571,6 +572,9 @@ public class GameGUI : MonoBehaviour
         SetGrabbedPiece(null);
         MeldLine line = args.ToList as MeldLine;
         BoardRow fromRow = args.FromList as BoardRow;
+        // A refused drop elsewhere (the discards) leaves the tile's row unchanged: it goes back there.
+        if (line == null && piece != null && fromRow != null && piece.BoardParent == fromRow)
+            PutBackOnBoard(new BoardPieceMove { Piece = piece, BoardParent = fromRow, PiecePosition = fromPosition });
         if (piece == null || line == null || fromRow == null)
             return;
 

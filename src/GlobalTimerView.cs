@@ -9,8 +9,9 @@ public class GlobalTimerView : TimerView
 {
     private Vector3 _startingPosition;
 
-    private void Awake()
+    protected override void Awake()
     {
+        base.Awake();
         _startingPosition = RectTransform.anchoredPosition;
     }
 

@@ -384,8 +384,9 @@ public class Overlord : MonoBehaviour
     {
         _loginUser = uid;
         _loginToken = token;
-        // Taken now: FacebookWrapper clears LoginFromFacebook right after calling Login.
-        _loginAccess = LoginFromFacebook ? ACCESS_FACEBOOK : ACCESS_GUEST;
+        // Taken now: FacebookWrapper clears LoginFromFacebook right after calling Login. A Facebook
+        // session resumed at start never sets it, so a non-guest uid (guests' are negative) counts too.
+        _loginAccess = LoginFromFacebook || !uid.StartsWith("-") ? ACCESS_FACEBOOK : ACCESS_GUEST;
 
         CloseConnection();
 

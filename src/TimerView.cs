@@ -79,7 +79,7 @@ public class TimerView : MonoBehaviour
         }
     }
 
-    private void Awake()
+    protected virtual void Awake()
     {
         Hide();
         // Subscribing in Awake rather than OnEnable keeps the view listening after Hide

@@ -1,7 +1,9 @@
 using System;
+using System.Collections;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Text;
 using System.Threading;
@@ -45,14 +47,18 @@ public abstract class EngineTest
     protected EngineTest()
     {
         Engine.Reset();
-        lock (Captured)
+        // Reset ends every download in flight; in the program they live on, so the loader's static lists would
+        // keep them as active requests for ever and use up its slots.
+        foreach (FieldInfo field in typeof(AssetLoader).GetFields(BindingFlags.Static | BindingFlags.NonPublic))
+            (field.GetValue(null) as IDictionary)?.Clear();
+        lock (Console.Out)
             Captured.Clear();
     }
 
     /// <summary>Everything printed since the test began.</summary>
     protected static string Output
     {
-        get { lock (Captured) return Captured.ToString(); }
+        get { lock (Console.Out) return Captured.ToString(); }
     }
 
     protected static void Frames(int count, float seconds = 1f / 30f)
