@@ -181,7 +181,7 @@ public class BoardManager : MonoBehaviour
 	/// With no melds the result is always MELDS_OK, whatever the points or runs. Otherwise both a
 	/// points threshold and at least one run are needed.
 	/// </summary>
-	private MeldsError EvaluateMeldsData(int meldsNo, int meldsPoints, int meldsRuns)
+	public MeldsError EvaluateMeldsData(int meldsNo, int meldsPoints, int meldsRuns)
 	{
 		if (meldsNo > 0)
 		{

@@ -840,7 +840,7 @@ public class GameGUI : MonoBehaviour
     }
 
     /// <summary>The first-meld rule of BoardManager.EvaluateMeldsData, over the pending melds.</summary>
-    private static BoardManager.MeldsError EvaluateFirstMelds(List<List<PieceScript>> melds)
+    private BoardManager.MeldsError EvaluateFirstMelds(List<List<PieceScript>> melds)
     {
         int points = 0;
         int runs = 0;
@@ -849,9 +849,7 @@ public class GameGUI : MonoBehaviour
             points += Util.GetMeldPoints(melds[i]);
             runs += Util.EvaluateMeldRun(melds[i]) ? 1 : 0;
         }
-        if (points < DataValues.MIN_FIRST_MELD_POINTS)
-            return runs < 1 ? BoardManager.MeldsError.MELDS_NO_POINTS_NO_RUNS : BoardManager.MeldsError.MELDS_NO_POINTS;
-        return runs < 1 ? BoardManager.MeldsError.MELDS_NO_RUNS : BoardManager.MeldsError.MELDS_OK;
+        return BoardManager.EvaluateMeldsData(melds.Count, points, runs);
     }
 
     private static bool IsInMelds(PieceScript piece, List<List<PieceScript>> melds)
