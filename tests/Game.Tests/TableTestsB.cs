@@ -11,64 +11,33 @@ using State = InGameStateHandler.InGameState;
 using TimerStates = CountdownTimersManager.TimerStates;
 
 /// <summary>The Game scene after a guest login, with tiles laid the way the program lays them (T9–T15).</summary>
-public abstract class TableBTest : EngineTest
+public abstract class TableBTest : TableA
 {
-    protected TableBTest() { Scenes.Register(); Servers.Start(); }
-
-    // Server threads write to the console while a test reads it: read under the console writer's own lock.
-    protected static string Out { get { lock (Console.Out) return Output; } }
-
-    protected static void Until(Func<bool> done, float seconds = 10f)
-    {
-        for (DateTime end = DateTime.Now.AddSeconds(seconds); !done(); System.Threading.Thread.Sleep(5))
-        {
-            Assert.True(DateTime.Now < end, "timed out; output:\n" + Out);
-            Frames(1);
-        }
-    }
     protected static GameObject Go(string name) { return Engine.Find(name); }
     protected static bool Active(string name) { return Go(name).activeInHierarchy; }
-    protected static void Tap(string name) { Engine.Tap(Go(name)); }
+    protected static new void Tap(string name) { Engine.Tap(Go(name)); }
     protected static T Get<T>(string name) where T : Component { return Go(name).GetComponent<T>(); }
-    protected static GameGUI Gui { get { return GameGUI.Instance; } }
-    protected static TableManager Table { get { return Gui.TableManager; } }
     protected static DiscardsZone Discards { get { return Table.DiscardsZone; } }
-    protected static MatchData Match { get { return Overlord.Instance.MatchData; } }
     protected static State Now { get { return InGameStateHandler.CurrentInGameState; } set { InGameStateHandler.CurrentInGameState = value; } }
     protected static string Banner { get { return Get<TextMeshProUGUI>("InstructionsText").text; } }
 
     /// <summary>Guest login, then the Game scene; the client sits at seat 0 and has the turn.</summary>
     protected static void Game()
     {
-        LocalUserData.ClearData();
         Timer.StopTimer();
         Timer.Delta = 0;
-        SceneManager.LoadScene("Lobby");
-        Frames(2);
-        Tap("GuestButton");
-        Until(() => LocalUserData.IsGuest);
-        SceneManager.LoadScene("Game");
-        Frames(2);
-        Overlord.Instance.MatchData = new MatchData { CanMeld = true, Players = { new CPlayerS { is_me = true, is_active = true } } };
-        Now = State.IDLE;
-    }
-
-    protected static PieceScript NewPiece(int code)
-    {
-        PieceScript piece = UnityEngine.Object.Instantiate(Overlord.PrefabData.PiecePrefab).GetComponent<PieceScript>();
-        piece.PieceCode = code;
-        return piece;
+        OpenTable(login: true);
     }
 
     protected static PieceScript Tile(int code, int row, float x)
     {
-        PieceScript piece = NewPiece(code);
+        PieceScript piece = Tile(code);
         Gui.BoardManager.AddPieceToBoard(piece, row, new Vector2(x, 0f));
         piece.IsDraggable = true;
         return piece;
     }
 
-    protected static PieceScript Discard(int code) { return Discards.AddPiece(NewPiece(code)); }
+    protected static PieceScript Discard(int code) { return Discards.AddPiece(Tile(code)); }
 
     protected static void Notify(string term, bool red = false, bool sticky = false, bool colours = false)
     {
@@ -112,7 +81,7 @@ public class TableBTable : TableBTest
 
         Table.EnableSwitchStatus = true;
         Tap("LeaveButton");
-        Until(() => Out.Contains("REQ REQ_ROOM_EXIT"));
+        WaitFor(() => Output.Contains("REQ REQ_ROOM_EXIT"));
         Assert.NotNull(Go("MainMenu"));
     }
 
@@ -204,13 +173,13 @@ public class TableBUndo : TableBTest
             case "UNDO_STEAL": ReorderableList.Drag(OnRow(1, 108).gameObject, Go("MeldZone1").GetComponent<MeldZoneScript>().MeldLineList[0]); break;
         }
         Frames(2);
-        Assert.Contains("Undo action added: " + kind, Out);
+        Assert.Contains("Undo action added: " + kind, Output);
         Assert.NotEqual(before, Snapshot());
         Tap("UndoButton");
         Frames(2);
         Assert.Equal(before, Snapshot());
         if (kind == "UNDO_TRUMP")
-            Until(() => Out.Contains("REQ REQ_INGAME_TRUMP_GET") && Out.Contains("REQ REQ_INGAME_TRUMP_UNDO"));
+            WaitFor(() => Output.Contains("REQ REQ_INGAME_TRUMP_GET") && Output.Contains("REQ REQ_INGAME_TRUMP_UNDO"));
     }
 
     [Fact]
@@ -240,7 +209,7 @@ public class TableBUndo : TableBTest
         Assert.False(Active("UndoButton"));
 
         Gui.UndoLastAction();
-        Assert.Contains("UndoLastAction: nothing to undo", Out);
+        Assert.Contains("UndoLastAction: nothing to undo", Output);
         Assert.Equal(State.DRAW, Now);
     }
 
@@ -275,7 +244,7 @@ public class TableBUndo : TableBTest
         Assert.Contains(tile, Gui.BoardManager.BoardRows[1].PieceList);
         Assert.Same(Gui.BoardManager.BoardRows[1].Content, tile.transform.parent);
         Assert.Equal(300f, tile.transform.localPosition.x);
-        Assert.DoesNotContain("Request REQ_INGAME_DISCARD", Out);
+        Assert.DoesNotContain("Request REQ_INGAME_DISCARD", Output);
     }
 }
 
@@ -384,7 +353,7 @@ public class TableBBanner : TableBTest
         Assert.Equal("Wait for your turn.", Banner);
         Frames(45);
         Assert.Equal("You must be playing to do that.", Banner);
-        Assert.DoesNotContain("Term set: " + DataValues.STR_TUT_TOOFEW, Out);
+        Assert.DoesNotContain("Term set: " + DataValues.STR_TUT_TOOFEW, Output);
         // Not sticky: the next notice shows at once.
         Notify(DataValues.STR_TUT_NOBREAK);
         Frames(30);
@@ -430,11 +399,11 @@ public class TableBTimer : TableBTest
         Assert.Equal("02", Get<TextMeshProUGUI>("PersonalTimerSeconds").text);
         Frames(20);
         Assert.Equal(1f, fill.fillAmount);
-        Until(() => Timer.Delta == 1);
+        WaitFor(() => Timer.Delta == 1);
         Frames(31);
         Assert.Equal(0.4f, fill.fillAmount, 2);
         Assert.Equal("01", Get<TextMeshProUGUI>("PersonalTimerSeconds").text);
-        Until(() => !Timer.Running);
+        WaitFor(() => !Timer.Running);
         Frames(31);
         Assert.Equal(0f, fill.fillAmount, 2);
         Assert.False(Active("PersonalTimer"));
