@@ -159,6 +159,7 @@ public class MeldOptions : MonoBehaviour {
                 if (GameGUI.Instance.ClientMeldingPhase) {
                     DoneMeldButtonTextPair.Hide();
                 }
+                CheckCanDeclareTrump();
                 break;
             case InGameStateHandler.InGameState.IDLE:
                 HideAllButtons();
@@ -167,6 +168,12 @@ public class MeldOptions : MonoBehaviour {
     }
 
     void CheckCanDeclareTrump() {
+        if (CanDeclareTrump) {
+            DeclareTrumpButtonTextPair.Show();
+        }
+        else {
+            DeclareTrumpButtonTextPair.Hide();
+        }
     }
 
     public void Show() {

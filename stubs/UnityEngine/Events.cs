@@ -8,7 +8,8 @@ namespace UnityEngine.Events
     public delegate void UnityAction<T0>(T0 arg0);
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
-    /// <summary>Listeners run in the order added; changes made while invoking apply from the next invoke.</summary>
+    /// <summary>Listeners run in the order added; changes made while invoking apply from the next invoke. As in Unity, a
+    /// listener whose target is a destroyed object is skipped.</summary>
     [Serializable]
     public abstract class UnityEventBase
     {
@@ -16,7 +17,7 @@ namespace UnityEngine.Events
 
         protected void Add(Delegate listener) { if (listener != null) _listeners.Add(listener); }
         protected void Remove(Delegate listener) { _listeners.Remove(listener); }
-        protected Delegate[] Listeners { get { return _listeners.ToArray(); } }
+        protected Delegate[] Listeners { get { return _listeners.FindAll(d => !(d.Target is UnityEngine.Object o) || o).ToArray(); } }
     }
 
     [Serializable]

@@ -509,7 +509,7 @@ public class TableAMeldButtons : TableA
         GameState = State.DRAW;
         Assert.False(Shown("MeldButton") || Shown("DoneButton") || Shown("DeclareTrumpButton") || Shown("UndoButton"));
         GameState = State.DISCARD;
-        Assert.True(Shown("MeldButton"));
+        Assert.True(Shown("MeldButton") && !Shown("DeclareTrumpButton"));
         Tap("MeldButton");
         Assert.True(Gui.ClientMeldingPhase && Shown("DoneButton") && !Shown("MeldButton"));
         Tap(tiles[0]);
@@ -535,7 +535,9 @@ public class TableAMeldButtons : TableA
     public void DeclareTrumpReachesServer()
     {
         OpenTable(login: true);
-        Table.MeldOptions.DeclareTrumpButtonTextPair.Show();
+        Match.ClientHasTrumpInStartingCards = true;
+        Table.CheckCanDeclareTrump();
+        GameState = State.DISCARD;
         Tap("DeclareTrumpButton");
         WaitRequest("REQ_INGAME_TRUMP_DECLARE");
     }

@@ -83,6 +83,12 @@ public class TableBTable : TableBTest
         Tap("LeaveButton");
         WaitFor(() => Output.Contains("REQ REQ_ROOM_EXIT"));
         Assert.NotNull(Go("MainMenu"));
+
+        // A second table: the first table's listeners are gone with it, and the new one follows the state.
+        SceneManager.LoadScene("Game");
+        Frames(2);
+        Now = State.DISCARD;
+        Assert.True(Discards.ImageComponent.raycastTarget);
     }
 
     [Fact]
