@@ -156,6 +156,10 @@ public class DailyBonusManager : MonoBehaviour
 
 	private void Start()
 	{
+		if (CheckValidUser())
+		{
+			CheckHasDailyBonusActive();
+		}
 	}
 
 	/// <summary>
@@ -220,6 +224,7 @@ public class DailyBonusManager : MonoBehaviour
 	public void Show()
 	{
 		Log("Show...");
+		BonusValue = LocalUserData.DailyBonusValue;
 		DailyBonusView.Show();
 	}
 

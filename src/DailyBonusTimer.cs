@@ -57,6 +57,8 @@ public static class DailyBonusTimer
     private static void CallComplete()
     {
         Util.Log("DailyBonusTimer: complete");
+        // The countdown's end makes the bonus ready to claim, also while no bonus button is loaded.
+        LocalUserData.HasDailyBonus = true;
         if (OnTimerComplete != null)
             OnTimerComplete();
     }

@@ -525,12 +525,14 @@ public class Overlord : MonoBehaviour
                 CMessageMoneyBonus moneyBonus = new CMessageMoneyBonus();
                 moneyBonus.Unpack(data);
                 LocalUserData.PendingMoney = moneyBonus;
+                LocalUserData.MoneyValue = moneyBonus.money_total;
                 LocalEventDispatcher.DispatchEvent_RewardMoney();
                 break;
             case CMessageGoxBonus.COMMAND_NAME:
                 CMessageGoxBonus goxBonus = new CMessageGoxBonus();
                 goxBonus.Unpack(data);
                 LocalUserData.PendingGox = goxBonus;
+                LocalUserData.GoxValue = goxBonus.gox_total;
                 LocalEventDispatcher.DispatchEvent_RewardGox();
                 break;
             case CMessageDailyTimer.COMMAND_NAME:

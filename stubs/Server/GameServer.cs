@@ -59,7 +59,6 @@ public class GameServer
         private StreamWriter _writer;
         private Account _account;
         private long _money;
-        private bool _bonusClaimed;
         private DateTime _nextBonusAt;
 
         public Connection(GameServer server, TcpClient client)
@@ -169,7 +168,8 @@ public class GameServer
                 session["flag_daily_bonus"] = false;
             Ext("MSG_SESSION", session);
 
-            long timer = (long)_server._data["daily_timer"];
+            // A session with the bonus ready starts with a timer that has already run out.
+            long timer = (bool)session["flag_daily_bonus"] ? 0 : (long)_server._data["daily_timer"];
             _nextBonusAt = DateTime.UtcNow.AddSeconds(timer);
             Ext("MSG_DAILY_TIMER", new JsonObject { ["timer"] = timer });
             Program.Print("  logged in uid " + account.Uid + " (" + account.Name + (account.IsGuest ? ", guest" : "") + ")");
@@ -188,8 +188,8 @@ public class GameServer
             }
         }
 
-        // Guests get no daily bonus. The first claim of a connection is granted (the client only offers the
-        // button once its countdown is over); after a claim the next one waits next_daily_timer seconds.
+        // Guests get no daily bonus. A claim is granted once the timer has run out; after it the next one waits
+        // next_daily_timer seconds.
         private void DailyBonus()
         {
             if (_account.IsGuest)
@@ -197,7 +197,7 @@ public class GameServer
                 Program.Print("  daily bonus refused: guest");
                 return;
             }
-            if (_bonusClaimed && DateTime.UtcNow < _nextBonusAt)
+            if (DateTime.UtcNow < _nextBonusAt)
             {
                 int left = (int)Math.Ceiling((_nextBonusAt - DateTime.UtcNow).TotalSeconds);
                 Program.Print("  daily bonus refused: next in " + left + " s");
@@ -206,7 +206,6 @@ public class GameServer
             }
             long bonus = (long)_server._data["session"]["daily_bonus_value"];
             _money += bonus;
-            _bonusClaimed = true;
             Ext("MSG_MONEY_BONUS", new JsonObject { ["money_bonus"] = bonus, ["money_total"] = _money });
             long next = (long)_server._data["next_daily_timer"];
             _nextBonusAt = DateTime.UtcNow.AddSeconds(next);

@@ -190,7 +190,7 @@ public class LobbyTests : EngineTest
     // ------------------------------------------------------------------ L8 daily bonus
 
     [Fact]
-    public void DailyBonus_ServerTimerOnGreyDisabledButton_ReenablesAtZero_TapClaims()
+    public void DailyBonus_ServerTimerOnGreyDisabledButton_ReenablesAtZero_ServerRefusesAnEarlyClaim()
     {
         Login("FacebookButton");
         Button button = C<Button>("DailyBonusButton");
@@ -208,10 +208,57 @@ public class LobbyTests : EngineTest
         Assert.False(Go("DailyBonusCountdown").activeSelf);
         Assert.True(Go("DailyBonusValue").activeSelf);
 
+        // The server's own timer has not run out: it refuses and sends the time left.
+        Engine.Tap(button.gameObject);
+        WaitFor(() => Output.Contains("daily bonus refused: next in"));
+        WaitFor(() => Regex.IsMatch(Output, "CMessageDailyTimerEvent: 37[0-2][0-9]"));
+        Frames(1);
+        Assert.False(button.interactable);
+    }
+
+    [Fact]
+    public void DailyBonus_ReadyAtLogin_ShowsItsValue_ClaimReachesTheBalance()
+    {
+        Servers.GameData["session"]["flag_daily_bonus"] = true;
+        try { Login("FacebookButton"); }
+        finally { Servers.GameData["session"]["flag_daily_bonus"] = false; }
+        Button button = C<Button>("DailyBonusButton");
+        Assert.True(button.interactable);
+        Assert.Equal("500", Txt("DailyBonusValue"));
+
         Engine.Tap(button.gameObject);
         WaitFor(() => Output.Contains("CMessageDailyTimerEvent: 86400"));
-        Assert.Contains("REQ REQ_DAILY_BONUS", Output);
+        Assert.Equal(10500, LocalUserData.MoneyValue);
+        Assert.Equal(500, LocalUserData.PendingMoney.money_bonus);
+        Frames(1);
         Assert.False(button.interactable);
+    }
+
+    [Theory]
+    [InlineData("GuestButton")]
+    [InlineData("FacebookButton")]
+    public void DailyBonus_LobbyLoadedAgain_ShowsWhatTheUserDataHolds(string login)
+    {
+        Login(login);
+        SceneManager.LoadScene("Game");
+        Frames(2);
+        SceneManager.LoadScene("Lobby");
+        Frames(2, 1f);
+        Button button = C<Button>("DailyBonusButton");
+        Assert.Equal(login == "FacebookButton", button.gameObject.activeSelf);
+        if (!button.gameObject.activeSelf)
+            return;
+        // Disabled and grey, with the time left on the countdown that runs since the login.
+        Assert.False(button.interactable);
+        Assert.Equal(Color.grey, button.GetComponent<Image>().color);
+        Assert.Matches(@"^01:0[12]:\d\d$", Txt("DailyBonusCountdown"));
+
+        // The countdown ends at the table: back in the Lobby the bonus is ready.
+        SceneManager.LoadScene("Game");
+        Frames(2, 3725f);
+        SceneManager.LoadScene("Lobby");
+        Frames(2);
+        Assert.True(C<Button>("DailyBonusButton").interactable);
     }
 
     [Fact]

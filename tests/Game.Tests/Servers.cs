@@ -10,12 +10,16 @@ public static class Servers
 {
     private static GameServer _game;
 
+    /// <summary>The game server's data (session.json); a test may change it for its own login.</summary>
+    public static JsonObject GameData { get; private set; }
+
     public static void Start()
     {
         if (_game != null)
             return;
         Accounts accounts = new Accounts();
-        _game = new GameServer(Load("session.json"), accounts);
+        GameData = Load("session.json");
+        _game = new GameServer(GameData, accounts);
         _game.Start(HostSettings.GameServerPort);
         new WebServer(Load("web.json"), accounts).Start(HostSettings.WebServerUrl);
     }
