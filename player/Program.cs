@@ -15,7 +15,7 @@ using UnityEngine.UI.Extensions;
 public static class Program
 {
     const float FrameSeconds = 1f / 30f;
-    const string Help = "commands: click NAME | drag NAME LIST [INDEX] | wait SECONDS | load SCENE | quit";
+    const string Help = "commands: click NAME | drag NAME LIST [INDEX] | back | wait SECONDS | load SCENE | quit";
 
     static readonly BlockingCollection<string> Commands = new BlockingCollection<string>();
     static volatile bool _quit;
@@ -81,6 +81,9 @@ public static class Program
                     break;
                 case "drag":
                     Drag(words);
+                    break;
+                case "back":
+                    Engine.PressKey(KeyCode.Escape);
                     break;
                 case "wait":
                     float seconds;

@@ -198,7 +198,8 @@ public static class Scenes
         MainMenuGUI menu = Make<MainMenuGUI>("MainMenu", canvas);
         menu.LoginScreen = BuildLoginScreen(canvas);
         menu.LobbyScreen = BuildLobbyScreen(canvas);
-        BuildShop(canvas);
+        GoxShopScreenUI shop = BuildShop(canvas);
+        Btn("ShopButton", menu.LobbyScreen.Container).onClick.AddListener(() => shop.EnterViewport());
         BuildSmsInstructions(canvas);
 
         PopupOfferController popup = Make<PopupOfferController>("PopupOffer", canvas);
@@ -295,20 +296,24 @@ public static class Scenes
 
     /// <summary>The shop: a header over the GOX and chips sections, each with its tab button and item list. Its
     /// panel waits above the screen, where ScreenUI slides it out to.</summary>
-    static void BuildShop(Transform canvas)
+    static GoxShopScreenUI BuildShop(Transform canvas)
     {
         GoxShopScreenUI shop = Make<GoxShopScreenUI>("GoxShop", canvas);
         RectTransform c = shop.Container = Size(Box("GoxShopContainer", shop.transform), 1280f, 720f);
         c.localPosition = new Vector3(0f, 720f, 0f);
         shop.Header = Make<HeaderUI>("GoxShopHeader", c, typeof(Image));
         shop.OfferWallButton = Btn("OfferWallButton", c);
-        ShopSection(c, "Gox", GoxShopScreenUI.GoxShopSection.GOX);
-        ShopSection(c, "Chips", GoxShopScreenUI.GoxShopSection.CHIPS);
+        Btn("ShopCloseButton", c).onClick.AddListener(() => shop.ExitViewport());
+        ShopSection(c, "Gox", GoxShopScreenUI.GoxShopSection.GOX, 150f);
+        ShopSection(c, "Chips", GoxShopScreenUI.GoxShopSection.CHIPS, 50f);
+        return shop;
     }
 
-    static void ShopSection(Transform shop, string name, GoxShopScreenUI.GoxShopSection kind)
+    /// <summary>The section's tab button sits at the height y on the shop's left, where the header moves to.</summary>
+    static void ShopSection(Transform shop, string name, GoxShopScreenUI.GoxShopSection kind, float y)
     {
         BtnGoToSectionUI tab = Make<BtnGoToSectionUI>(name + "TabButton", shop, typeof(Image), typeof(Button));
+        tab.transform.localPosition = new Vector3(-560f, y, 0f);
         Text(name + "TabText", tab.transform, name.ToUpperInvariant());
         GoxShopSectionUI section = Make<GoxShopSectionUI>(name + "Section", shop);
         section.Section = kind;

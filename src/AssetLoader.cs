@@ -210,22 +210,7 @@ public class AssetLoader : MonoBehaviour
 			    // Callbacks run before the entry is removed and before the freed slot is reused.
 			    _externalAssetRequests[externalUrl].OnSuccess();
 			    _externalAssetRequests.Remove(externalUrl);
-
-					//go handle a pending asset request, but only when there is room for another active request, so they dont spam the requests 
-					if (!HasMaxActiveRequests())
-					{
-						if (HasPendingRequests())
-						{
-							// A pending entry is moved into the active set before its download
-							// starts, so the cap check counts it.
-							EdgeRequestActionData next = _pendingExternalAssetRequests.Last().Value;
-							_externalAssetRequests.Add(next.ExternalURL, next);
-							_pendingExternalAssetRequests.Remove(next.ExternalURL);
-							// The logNo of the finished request is reused for the one started from
-							// pending.
-							CallURLRequest(logNo, next.ExternalURL, next.CacheKey, next.SaveToDisk);
-						}
-					}
+			    CallNextPendingRequest(logNo);
 		    }
 	    }
 	    
@@ -245,17 +230,37 @@ public class AssetLoader : MonoBehaviour
 	    }	    
     }
 
+    private static void CallNextPendingRequest(int logNo)
+    {
+	    //go handle a pending asset request, but only when there is room for another active request, so they dont spam the requests 
+	    if (!HasMaxActiveRequests())
+	    {
+		    if (HasPendingRequests())
+		    {
+			    // A pending entry is moved into the active set before its download
+			    // starts, so the cap check counts it.
+			    EdgeRequestActionData next = _pendingExternalAssetRequests.Last().Value;
+			    _externalAssetRequests.Add(next.ExternalURL, next);
+			    _pendingExternalAssetRequests.Remove(next.ExternalURL);
+			    // The logNo of the finished request is reused for the one started from
+			    // pending.
+			    CallURLRequest(logNo, next.ExternalURL, next.CacheKey, next.SaveToDisk);
+		    }
+	    }
+    }
+
     private static void CallFailedAssetRequest(int logNo, string externalUrl)
     {
 	    Log(logNo + " CallFailedAssetRequest... \n" + externalUrl, Color.red);
 
-		// A failed download frees its active slot but does not start a pending request.
+		// A failed download frees its active slot and starts a pending request, as a finished one does.
 		if (_externalAssetRequests.ContainsKey(externalUrl))
 	    {
 		    if (_externalAssetRequests[externalUrl] != null && _externalAssetRequests[externalUrl].OnFail != null)
 		    {
 			    _externalAssetRequests[externalUrl].OnFail();
 			    _externalAssetRequests.Remove(externalUrl);
+			    CallNextPendingRequest(logNo);
 		    }
 
 	    }

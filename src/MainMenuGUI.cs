@@ -1,4 +1,5 @@
 using System;
+using RektTransform;
 using SimpleJSON;
 using UnityEngine;
 
@@ -56,6 +57,20 @@ public class MainMenuGUI : MonoBehaviour
             ShowLobby();
         else
             ShowLogin();
+    }
+
+    /// <summary>
+    /// The device's back key goes to the screen in front: the lock screen while it shows, else the
+    /// login screen while it shows, else the lobby screen.
+    /// </summary>
+    private void Update()
+    {
+        if (!Input.GetKeyDown(KeyCode.Escape))
+            return;
+        if (LockScreenUI.Instance != null && LockScreenUI.Instance.Visible)
+            LockScreenUI.Instance.HandleBack();
+        else
+            (LoginScreen.Container.gameObject.activeSelf ? (ScreenUI)LoginScreen : LobbyScreen).HandleBack();
     }
 
     private void OnDestroy()

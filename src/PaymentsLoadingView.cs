@@ -18,7 +18,16 @@ public class PaymentsLoadingView : MonoBehaviour {
         RectTransform = GetComponent<RectTransform>();
     }
 
+    /// <summary>
+    /// Hidden until a payment runs: PAYMENTS_LOADING_TOGGLE shows it with true and hides it with false.
+    /// </summary>
     void Start() {
+        EventManager.AddEventListener(EventManager.PAYMENTS_LOADING_TOGGLE, OnPaymentsLoadingToggle);
+        gameObject.SetActive(false);
+    }
+
+    void OnPaymentsLoadingToggle(object show) {
+        gameObject.SetActive((bool)show);
     }
 
     void Update() {

@@ -98,6 +98,9 @@ namespace UnityEngine
             Networking.UnityWebRequest.AbortAll();
         }
 
+        /// <summary>Presses the key (the device's back key is Escape): Input.GetKeyDown answers true in the next frame.</summary>
+        public static void PressKey(KeyCode key) { Input.PressKey(key, _frameCount + 1); }
+
         /// <summary>Pointer down, up and click on go as a touch gives them: each event goes to the enabled handler
         /// components of the first object from go upwards that has one (go itself when it does); the click only when
         /// the pressed object is also the click handler. The press is stored as the input modules' pointer data.</summary>

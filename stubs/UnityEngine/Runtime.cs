@@ -156,11 +156,29 @@ namespace UnityEngine
         public TouchPhase phase { get; set; }
     }
 
-    /// <summary>The touch screen. This program has none, so there are no touches; the host's taps go through Engine.Tap.</summary>
+    public enum KeyCode
+    {
+        Escape = 27
+    }
+
+    /// <summary>The touch screen and keys. This program has no touches; the host's taps go through Engine.Tap and its
+    /// key presses through Engine.PressKey.</summary>
     public static class Input
     {
+        static KeyCode _pressedKey;
+        static int _pressedFrame = -1;
+
         public static int touchCount { get { return 0; } }
 
         public static Touch GetTouch(int index) { throw new ArgumentException("Index out of bounds."); }
+
+        /// <summary>True during the frame in which the key was pressed.</summary>
+        public static bool GetKeyDown(KeyCode key) { return _pressedFrame == Engine._frameCount && _pressedKey == key; }
+
+        internal static void PressKey(KeyCode key, int frame)
+        {
+            _pressedKey = key;
+            _pressedFrame = frame;
+        }
     }
 }

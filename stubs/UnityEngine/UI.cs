@@ -188,7 +188,9 @@ namespace UnityEngine.UI
         public FitMode verticalFit { get; set; }
     }
 
-    public class Dropdown : Selectable
+    /// <summary>A click lists the options as objects named "Item i: text" under a "Dropdown List"; a click on one
+    /// picks it (value) and closes the list, as in Unity.</summary>
+    public class Dropdown : Selectable, IPointerClickHandler
     {
         [Serializable]
         public class OptionData
@@ -232,5 +234,38 @@ namespace UnityEngine.UI
             _options.Clear();
             _value = 0;
         }
+
+        GameObject _list;
+
+        public virtual void OnPointerClick(PointerEventData eventData)
+        {
+            if (eventData.button != PointerEventData.InputButton.Left || !IsActive() || !IsInteractable() || _list != null) return;
+            _list = new GameObject("Dropdown List", typeof(RectTransform));
+            _list.transform.SetParent(transform, false);
+            for (int i = 0; i < _options.Count; i++)
+            {
+                GameObject item = new GameObject("Item " + i + ": " + _options[i].text, typeof(RectTransform));
+                item.transform.SetParent(_list.transform, false);
+                DropdownItem handler = item.AddComponent<DropdownItem>();
+                handler._dropdown = this;
+                handler._index = i;
+            }
+        }
+
+        internal void Pick(int index)
+        {
+            value = index;
+            Destroy(_list);
+            _list = null;
+        }
+    }
+
+    /// <summary>One option of an open Dropdown's list; a click picks it.</summary>
+    public class DropdownItem : MonoBehaviour, IPointerClickHandler
+    {
+        internal Dropdown _dropdown;
+        internal int _index;
+
+        public void OnPointerClick(PointerEventData eventData) { _dropdown.Pick(_index); }
     }
 }

@@ -71,8 +71,6 @@ public class LobbyTests : EngineTest
         Assert.False(gox[1].OldCostDisplay.transform.parent.gameObject.activeSelf);
         Assert.False(gox[1].TagImage.gameObject.activeSelf);
 
-        Go("GoxTabButton").transform.localPosition = new Vector3(0f, 100f);
-        Go("ChipsTabButton").transform.localPosition = new Vector3(0f, -100f);
         foreach (string tab in new[] { "Chips", "Gox" })
         {
             Engine.Tap(Go(tab + "TabButton"));
@@ -82,9 +80,14 @@ public class LobbyTests : EngineTest
             Assert.Equal(Go(tab + "TabButton").transform.position.y, Go("GoxShopHeader").transform.position.y, 2);
         }
 
+        // The payments loading view shows while the purchase runs and hides when it is answered.
+        List<bool> loading = new List<bool>();
+        EventManager.AddEventListener(EventManager.PAYMENTS_LOADING_TOGGLE, _ => loading.Add(Go("PaymentsLoading").activeSelf));
+        Assert.False(Go("PaymentsLoading").activeSelf);
         Engine.Tap(g.BuyButton.gameObject);
         Assert.Contains("[Store] purchase of gox_1000 not paid", Output);
         Assert.Contains("Payments: Purchase of gox_1000 cancelled", Output);
+        Assert.Equal(new[] { true, false }, loading);
     }
 
     [Fact]
@@ -157,6 +160,20 @@ public class LobbyTests : EngineTest
         Assert.Equal(keys.Length, starts.Count);
         Assert.All(starts, m => Assert.True(int.Parse(m.Groups[1].Value) <= DataValues.MAX_ACTIVE_WWW_REQUESTS));
         Assert.All(keys, k => Assert.Equal(1, Gets(k)));
+    }
+
+    [Fact]
+    public void AssetLoader_FailuresFreeTheirSlots_APendingOneStillLoads()
+    {
+        string[] missing = Enumerable.Range(0, DataValues.MAX_ACTIVE_WWW_REQUESTS).Select(i => "missing" + Key()).ToArray();
+        HashSet<string> failed = new HashSet<string>();
+        foreach (string key in missing)
+            AssetLoader.RequestLocalFile(Url(key), key, () => failed.Add(key), null);
+        string pending = Key();
+        bool done = false;
+        AssetLoader.RequestLocalFile(Url(pending), pending, null, () => done = true);
+        WaitFor(() => failed.Count == missing.Length && done);
+        Assert.Equal(1, Gets(pending));
     }
 
     [Fact]
@@ -330,22 +347,22 @@ public class LobbyTests : EngineTest
     [Fact]
     public void LanguageDropdown_ListsTheLanguages_SetsTheChosenOne()
     {
-        LocalizationManager.GetAllLanguages();
-        LanguageSourceData romanian = new LanguageSourceData();
-        ((List<string>)typeof(LanguageSourceData).GetField("Languages", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(romanian)).Add("Romanian");
-        LocalizationManager.Sources.Add(romanian);
         try
         {
-            Lobby();
+            Login("FacebookButton");
             Dropdown dropdown = C<Dropdown>("LanguageDropdown");
             Assert.Equal(new[] { "English", "Romanian" }, dropdown.options.Select(o => o.text));
             Assert.Equal(0, dropdown.value);
-            dropdown.value = 1;
+            Assert.Equal("Next bonus in", Txt("DailyBonusTitle"));
+            Engine.Tap(dropdown.gameObject);
+            Engine.Tap(Go("Item 1: Romanian"));
             Assert.Equal("Romanian", LocalizationManager.CurrentLanguage);
+            Assert.Equal("Următorul bonus în", Txt("DailyBonusTitle"));
+            Frames(1);
+            Assert.Null(Go("Dropdown List"));
         }
         finally
         {
-            LocalizationManager.Sources.Remove(romanian);
             LocalizationManager.CurrentLanguage = "English";
         }
     }
@@ -464,17 +481,17 @@ public class LobbyTests : EngineTest
     public void Screens_SlideInAndOutWithTheirSounds_SectionsSwitchAtOnce()
     {
         Overlord.SoundsToggle = true;
-        Lobby();
+        Login("GuestButton");
         GoxShopScreenUI shop = C<GoxShopScreenUI>("GoxShop");
         GoxShopScreenUI.CurrentGoxShopSection = GoxShopScreenUI.GoxShopSection.CHIPS;
-        shop.EnterViewport();
+        Engine.Tap(Go("ShopButton"));
         Assert.Equal((true, false), (Go("ChipsSectionContainer").activeSelf, Go("GoxSectionContainer").activeSelf));
         Assert.Equal(720f, shop.Container.localPosition.y);
         Frames(15);
         Assert.Equal(0f, shop.Container.localPosition.y);
         Assert.True(Played("sfx_goxshop_in"));
 
-        shop.ExitViewport();
+        Engine.Tap(Go("ShopCloseButton"));
         Frames(15);
         Assert.Equal((720f, false), (shop.Container.localPosition.y, shop.Container.gameObject.activeSelf));
         Assert.True(Played("sfx_goxshop_out"));
@@ -488,14 +505,13 @@ public class LobbyTests : EngineTest
     }
 
     [Fact]
-    public void PopupOffer_PaymentsLoadingView_DevTools()
+    public void PopupOffer_DevTools()
     {
         Lobby();
         PopupOfferController popup = C<PopupOfferController>("PopupOffer");
         Assert.False(popup.Container.gameObject.activeSelf);
         popup.Init();
         Assert.True(popup.Container.gameObject.activeSelf);
-        Assert.Same(Go("PaymentsLoading").transform, C<PaymentsLoadingView>("PaymentsLoading").RectTransform);
         Assert.False(Go("DevTools").activeSelf);
     }
 }

@@ -91,7 +91,8 @@ public class LoginTests : EngineTest, IDisposable
         Assert.True(Active("GuestButton") && Active("FacebookButton"));
         Assert.False(Active("VersionCheck"));
 
-        login.HandleBack();
+        Engine.PressKey(KeyCode.Escape);
+        Frames(1);
         Assert.Contains("MainMenuGUI: QuitApp...", Output);
         Assert.Contains("Application.Quit", Output);
     }
@@ -216,7 +217,9 @@ public class LoginTests : EngineTest, IDisposable
     {
         Lobby();
         LocalEventDispatcher.DispatchEvent_Error(Overlord.CreateError("EF", "E001", "Fatal"));
-        Lock.HandleBack();
+        Engine.PressKey(KeyCode.Escape);
+        Frames(1);
+        Assert.DoesNotContain("QuitApp", Output);
         Tap("LockCloseButton");
         Frames(15);
         Assert.True(Lock.Container.gameObject.activeInHierarchy);
