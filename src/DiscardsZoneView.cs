@@ -13,7 +13,15 @@ public class DiscardsZoneView : MonoBehaviour
     // A tile dropped on the discards' list is raised as a discard request.
     void Start()
     {
-        GetComponent<ReorderableList>().OnElementDropped.AddListener(args => { if (args.ToList != args.FromList && args.PieceScript != null) SendRequestDiscard?.Invoke(args.PieceScript); });
+        GetComponent<ReorderableList>().OnElementDropped.AddListener(OnElementDropped);
+    }
+
+    void OnElementDropped(ReorderableList.ReorderableListEventStruct args)
+    {
+        if (args.ToList != args.FromList && args.PieceScript != null && SendRequestDiscard != null)
+        {
+            SendRequestDiscard(args.PieceScript);
+        }
     }
 
     // Update is called once per frame

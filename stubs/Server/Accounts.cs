@@ -38,9 +38,8 @@ public class Accounts
     }
 
     /// <summary>
-    /// The game server's login check. A user name starting with "guest" is a guest and needs no token
-    /// ("guest123" keeps number 123, a bare "guest" gets a fresh one); anyone else must present the token
-    /// the web login issued for that uid. Returns null with the reason when refused.
+    /// The game server's login check: the user must present the token the web login issued for that uid.
+    /// Returns null with the reason when refused.
     /// </summary>
     public Account Check(string user, string password, out string error)
     {
@@ -49,13 +48,6 @@ public class Accounts
         {
             error = "Missing user";
             return null;
-        }
-        if (user.StartsWith("guest", StringComparison.OrdinalIgnoreCase))
-        {
-            int number;
-            if (int.TryParse(user.Substring(5), out number) && number > 0)
-                return new Account { Uid = -number, Name = "Guest " + number, IsGuest = true };
-            return IssueGuest();
         }
         Account account;
         lock (_lock)

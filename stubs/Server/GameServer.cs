@@ -1,4 +1,4 @@
-// Stand-in for the game's SmartFoxServer 2X extension: newline-delimited JSON over TCP on loopback; login, session start, daily bonus and ping; prints every request.
+// Stand-in for the game's SmartFoxServer 2X extension: newline-delimited JSON over TCP on loopback; login, session start and daily bonus; prints every request.
 using System;
 using System.IO;
 using System.Net;
@@ -120,11 +120,6 @@ public class GameServer
                     }.ToJsonString());
                     Login(Text(message["user"]), Text(message["password"]));
                     break;
-                case "logout":
-                    Program.Print("REQ logout {}");
-                    _account = null;
-                    Send(new JsonObject { ["cmd"] = "logout" });
-                    break;
                 case "ext":
                     string name = Text(message["name"]);
                     Program.Print("REQ " + name + " " + parameters.ToJsonString());
@@ -181,9 +176,6 @@ public class GameServer
             {
                 case "REQ_DAILY_BONUS":
                     DailyBonus();
-                    break;
-                case "REQ_PING":
-                    Ext("MSG_PONG", new JsonObject { ["time"] = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() });
                     break;
             }
         }

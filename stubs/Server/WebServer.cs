@@ -184,40 +184,7 @@ public class WebServer
 
     private static NameValueCollection ReadForm(HttpListenerRequest request)
     {
-        string body = ReadBody(request);
-        string contentType = request.ContentType ?? string.Empty;
-        NameValueCollection form = new NameValueCollection();
-        if (contentType.StartsWith("multipart/form-data"))
-            ParseMultipart(body, contentType, form);
-        else
-            form.Add(HttpUtility.ParseQueryString(body));
-        // Query-string fields count too (a GET-style form).
-        form.Add(request.QueryString);
-        return form;
-    }
-
-    private static void ParseMultipart(string body, string contentType, NameValueCollection form)
-    {
-        int at = contentType.IndexOf("boundary=", StringComparison.Ordinal);
-        if (at < 0)
-            return;
-        string boundary = "--" + contentType.Substring(at + "boundary=".Length).Trim('"');
-        foreach (string part in body.Split(boundary))
-        {
-            int headerEnd = part.IndexOf("\r\n\r\n", StringComparison.Ordinal);
-            if (headerEnd < 0)
-                continue;
-            string headers = part.Substring(0, headerEnd);
-            int nameAt = headers.IndexOf("name=\"", StringComparison.Ordinal);
-            if (nameAt < 0)
-                continue;
-            nameAt += "name=\"".Length;
-            string name = headers.Substring(nameAt, headers.IndexOf('"', nameAt) - nameAt);
-            string value = part.Substring(headerEnd + 4);
-            if (value.EndsWith("\r\n"))
-                value = value.Substring(0, value.Length - 2);
-            form.Add(name, value);
-        }
+        return HttpUtility.ParseQueryString(ReadBody(request));
     }
 
     private static string ReadBody(HttpListenerRequest request)

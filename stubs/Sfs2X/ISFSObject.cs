@@ -21,7 +21,6 @@ namespace Sfs2X.Entities.Data
         void PutLong(string key, long val);
         void PutUtfString(string key, string val);
         void PutIntArray(string key, int[] val);
-        void PutUtfStringArray(string key, string[] val);
         void PutSFSObject(string key, ISFSObject val);
         void PutSFSArray(string key, ISFSArray val);
 
@@ -31,16 +30,12 @@ namespace Sfs2X.Entities.Data
     public interface ISFSArray : System.Collections.IEnumerable
     {
         int Size();
-        object GetElementAt(int index);
 
         int[] GetIntArray(int index);
         ISFSObject GetSFSObject(int index);
 
-        void AddInt(int val);
-        void AddUtfString(string val);
         void AddIntArray(int[] val);
         void AddSFSObject(ISFSObject val);
-        void AddSFSArray(ISFSArray val);
 
         string ToJson();
     }

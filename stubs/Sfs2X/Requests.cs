@@ -1,4 +1,4 @@
-// Stand-in for SmartFoxServer 2X client's Sfs2X.Requests: the login, logout and extension requests a SmartFox client sends (as one JSON line each).
+// Stand-in for SmartFoxServer 2X client's Sfs2X.Requests: the login and extension requests a SmartFox client sends (as one JSON line each).
 using Sfs2X.Entities.Data;
 
 namespace Sfs2X.Requests
@@ -36,16 +36,6 @@ namespace Sfs2X.Requests
             message.PutUtfString("user", _userName);
             message.PutUtfString("password", _password);
             message.PutSFSObject("params", _params ?? new SFSObject());
-            return message;
-        }
-    }
-
-    public class LogoutRequest : BaseRequest
-    {
-        internal override SFSObject ToMessage()
-        {
-            SFSObject message = new SFSObject();
-            message.PutUtfString("cmd", "logout");
             return message;
         }
     }

@@ -8,27 +8,18 @@ namespace Sfs2X.Entities.Data
     {
         internal readonly List<object> Elements = new List<object>();
 
-        public static SFSArray NewInstance()
-        {
-            return new SFSArray();
-        }
-
         internal void AddElement(object value)
         {
             Elements.Add(value);
         }
 
         public int Size() { return Elements.Count; }
-        public object GetElementAt(int index) { return Elements[index]; }
 
         public int[] GetIntArray(int index) { return SFSValue.ToIntArray(Elements[index]); }
         public ISFSObject GetSFSObject(int index) { return Elements[index] as ISFSObject; }
 
-        public void AddInt(int val) { AddElement(val); }
-        public void AddUtfString(string val) { AddElement(val); }
         public void AddIntArray(int[] val) { AddElement(val); }
         public void AddSFSObject(ISFSObject val) { AddElement(val); }
-        public void AddSFSArray(ISFSArray val) { AddElement(val); }
 
         public IEnumerator GetEnumerator() { return Elements.GetEnumerator(); }
 

@@ -30,7 +30,6 @@ namespace Sfs2X.Core
         public const string CONNECTION_LOST = "connectionLost";
         public const string LOGIN = "login";
         public const string LOGIN_ERROR = "loginError";
-        public const string LOGOUT = "logout";
         public const string EXTENSION_RESPONSE = "extensionResponse";
 
         public SFSEvent(string type, IDictionary<string, object> args = null) : base(type, args)

@@ -8,11 +8,6 @@ namespace Sfs2X.Entities.Data
     {
         internal readonly Dictionary<string, object> Data = new Dictionary<string, object>();
 
-        public static SFSObject NewInstance()
-        {
-            return new SFSObject();
-        }
-
         /// <summary>Builds an object from a JSON object text; anything else is a JsonException.</summary>
         public static SFSObject NewFromJsonData(string json)
         {
@@ -53,7 +48,6 @@ namespace Sfs2X.Entities.Data
         public void PutLong(string key, long val) { PutElement(key, val); }
         public void PutUtfString(string key, string val) { PutElement(key, val); }
         public void PutIntArray(string key, int[] val) { PutElement(key, val); }
-        public void PutUtfStringArray(string key, string[] val) { PutElement(key, val); }
         public void PutSFSObject(string key, ISFSObject val) { PutElement(key, val); }
         public void PutSFSArray(string key, ISFSArray val) { PutElement(key, val); }
 

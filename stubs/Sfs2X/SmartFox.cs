@@ -120,21 +120,6 @@ namespace Sfs2X
             }
         }
 
-        public void RemoveEventListener(string eventType, EventListenerDelegate listener)
-        {
-            lock (_lock)
-            {
-                EventListenerDelegate current;
-                if (!_listeners.TryGetValue(eventType, out current))
-                    return;
-                current -= listener;
-                if (current == null)
-                    _listeners.Remove(eventType);
-                else
-                    _listeners[eventType] = current;
-            }
-        }
-
         public void RemoveAllEventListeners()
         {
             lock (_lock)
@@ -231,9 +216,6 @@ namespace Sfs2X
                         Enqueue(SFSEvent.LOGIN, "success", true, "params", data, "data", data);
                     else
                         Enqueue(SFSEvent.LOGIN_ERROR, "success", false, "errorMessage", message.GetUtfString("error") ?? "Login refused");
-                    break;
-                case "logout":
-                    Enqueue(SFSEvent.LOGOUT);
                     break;
                 case "ext":
                     Enqueue(SFSEvent.EXTENSION_RESPONSE, "cmd", message.GetUtfString("name"), "params", data);

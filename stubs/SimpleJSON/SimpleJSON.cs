@@ -54,13 +54,7 @@ namespace SimpleJSON
             get { double v; return double.TryParse(Value, NumberStyles.Float, CultureInfo.InvariantCulture, out v) ? v : 0.0; }
         }
 
-        public virtual float AsFloat { get { return (float)AsDouble; } }
         public virtual int AsInt { get { return (int)AsDouble; } }
-
-        public virtual long AsLong
-        {
-            get { long v; return long.TryParse(Value, NumberStyles.Integer, CultureInfo.InvariantCulture, out v) ? v : (long)AsDouble; }
-        }
 
         public virtual bool AsBool
         {
@@ -68,7 +62,6 @@ namespace SimpleJSON
         }
 
         public virtual JSONArray AsArray { get { return this as JSONArray; } }
-        public virtual JSONObject AsObject { get { return this as JSONObject; } }
 
         IEnumerator IEnumerable.GetEnumerator() { return Children.GetEnumerator(); }
 
@@ -211,11 +204,10 @@ namespace SimpleJSON
         internal override void WriteTo(StringBuilder sb) { sb.Append("null"); }
     }
 
-    // What a missing key or index gives: equals null, reads as empty, and AsArray/AsObject give empty containers.
+    // What a missing key or index gives: equals null, reads as empty, and AsArray gives an empty array.
     internal class JSONLazyCreator : JSONNode
     {
         public override JSONArray AsArray { get { return new JSONArray(); } }
-        public override JSONObject AsObject { get { return new JSONObject(); } }
         internal override void WriteTo(StringBuilder sb) { }
     }
 }

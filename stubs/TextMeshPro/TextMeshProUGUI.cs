@@ -27,12 +27,6 @@ namespace TMPro
             set { m_fontSize = value; }
         }
 
-        public float alpha
-        {
-            get { return color.a; }
-            set { Color c = color; color = new Color(c.r, c.g, c.b, value); }
-        }
-
         public Material fontSharedMaterial
         {
             get

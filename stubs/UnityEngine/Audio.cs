@@ -41,7 +41,5 @@ namespace UnityEngine
         {
             if (clip != null) PlayedClips.Add(clip);
         }
-
-        public void Stop() { _playing = false; }
     }
 }

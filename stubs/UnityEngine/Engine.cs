@@ -840,7 +840,6 @@ namespace UnityEngine
     public static class Time
     {
         public static float time { get { return (float)Engine._time; } }
-        public static float deltaTime { get { return Engine._deltaTime; } }
 
         public static float timeScale
         {

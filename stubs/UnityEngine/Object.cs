@@ -42,7 +42,6 @@ namespace UnityEngine
 
         // Destruction (applied at the end of the current frame, see Engine)
         public static void Destroy(Object obj) { Engine.Destroy(obj); }
-        public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
         public static void DontDestroyOnLoad(Object target) { Engine.DontDestroyOnLoad(target); }
 
         // Instantiate

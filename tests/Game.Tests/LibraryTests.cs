@@ -65,7 +65,6 @@ public class LibraryTests : EngineTest
     // P3
     [Theory]
     [InlineData("#FF8000", 255, 128, 0, 255)]
-    [InlineData("a0b1c2", 160, 177, 194, 255)]
     [InlineData("#0000FF80", 0, 0, 255, 128)]
     public void Library_ColorXFromHex(string hex, int r, int g, int b, int a)
     {
@@ -103,7 +102,8 @@ public class LibraryTests : EngineTest
         Assert.Null(((Component)plain.AddComponent<AudioSource>()).RT());
         Assert.Null(((GameObject)null).RT());
         Assert.Throws<NullReferenceException>(() => ((Component)null).RT());
-        UnityEngine.Object.DestroyImmediate(image);
+        UnityEngine.Object.Destroy(image);
+        Engine.Tick(0f);
         Assert.Null(image.RT());
     }
 

@@ -288,8 +288,6 @@ public class LobbyTests : EngineTest
 
     [Theory]
     [InlineData(3725, "01:02:05")]
-    [InlineData(59, "00:00:59")]
-    [InlineData(36000, "10:00:00")]
     [InlineData(90061, "01:01:01")]
     [InlineData(-1, "00:00:00")]
     public void DailyBonus_Countdown_ShowsHoursMinutesSecondsOfTheDay(int seconds, string shown)

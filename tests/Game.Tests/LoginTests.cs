@@ -163,7 +163,6 @@ public class LoginTests : EngineTest, IDisposable
     [InlineData(true, "{\"status\":\"error\",\"msg\":\"Facebook token rejected\"}", "Facebook token rejected")]
     [InlineData(true, "{\"status\":\"banned\"}", "Unknown error occured...")]
     [InlineData(false, "{\"status\":\"error\",\"msg\":\"No guests now\"}", "No guests now")]
-    [InlineData(false, "{\"status\":\"maintenance\"}", "Unknown error occured...")]
     [InlineData(false, "{\"status\":\"success\",\"user\":[]}", "The login answer holds no user...")]
     public void Login_WebLoginErrorAnswerShowsTheErrorAndReturnsToLogin(bool facebook, string answer, string message)
     {

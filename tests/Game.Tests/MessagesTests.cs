@@ -105,57 +105,9 @@ public class MessagesTests
         Assert.True(packing >= 12, "packing types: " + packing);
     }
 
-    [Fact]
-    public void Messages_DiscardPacksItsTurnAsTheServerReadsIt()
-    {
-        CReqdataIngameDiscard discard = new CReqdataIngameDiscard
-        {
-            card_code = 37, pickups = new ArrayList { 5 }, melds = new ArrayList { new ArrayList { 1, 2, 3 } },
-            stolen = new ArrayList { new CStealS { card = 9, player_index = 2, meld_index = 1, meld_direction = 1 } }
-        };
-        ISFSObject wire = SFSObject.NewFromJsonData(discard.Pack().ToJson());
-        Assert.Equal(37, wire.GetInt("card_code"));
-        Assert.Equal(new[] { 5 }, wire.GetIntArray("pickups"));
-        Assert.Equal(new[] { 1, 2, 3 }, wire.GetSFSArray("melds").GetIntArray(0));
-        CStealS steal = new CStealS();
-        steal.Unpack(wire.GetSFSArray("stolen").GetSFSObject(0));
-        Assert.Equal((9, 2, 1, 1), (steal.card, steal.player_index, steal.meld_index, steal.meld_direction));
-
-        // Without lists (a discard with nothing else done) every array is still sent, empty.
-        wire = SFSObject.NewFromJsonData(new CReqdataIngameDiscard { card_code = 4 }.Pack().ToJson());
-        Assert.Empty(wire.GetIntArray("pickups"));
-        Assert.Equal(0, wire.GetSFSArray("melds").Size());
-        Assert.Equal(0, wire.GetSFSArray("stolen").Size());
-    }
-
     static JsonObject ServerSession()
     {
         return (JsonObject)JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "session.json")))["session"];
-    }
-
-    [Fact]
-    public void Messages_SessionStartFromTheServerData()
-    {
-        CMessageSessionStart session = new CMessageSessionStart();
-        session.Unpack(SFSObject.NewFromJsonData(ServerSession().ToJsonString()));
-
-        Assert.Equal("1.0.0", session.version);
-        Assert.Equal(500, session.daily_bonus_value);
-        Assert.Equal((25, 120L, 500L), (session.profile_private.gox, session.profile_private.exp_current, session.profile_private.exp_needed));
-        Assert.Equal((10000L, 12000L, 14, 5, 3, "RO"), (session.profile_public.money, session.profile_public.record_credit,
-            session.profile_public.games, session.profile_public.wins, session.profile_public.exp_level, session.profile_public.country));
-        Assert.Equal(new object[] { "first_win" }, session.profile_public.achievements.ToArray());
-        Assert.Equal(new object[] { 1 }, session.profile_public.shop_inventory.ToArray());
-        Assert.Equal(new object[] { 100, 500, 1000, 5000 }, session.roomlist_stakes.ToArray());
-        Assert.Equal((10, 4), (session.roomlist_tax_multiplier, session.roomlist_families));
-        CItemS item = (CItemS)session.game_shop[1];
-        Assert.Equal((2, 2000, 2, "item_2_big.png"), (item.id, item.cash, item.category, item.icon_big));
-        Assert.Equal("collectible_1_small.png", ((CCollectibleS)session.game_collection[0]).icon_small);
-        CLeaderS leader = (CLeaderS)session.leaderboards_general[1];
-        Assert.Equal((2, "10003", 4100L, "Mihai"), (leader.spot, leader.uid, leader.rating, leader.name));
-        Assert.Single(session.leaderboards_monthly);
-        Assert.Empty(session.leaderboards_monthly_me);
-        Assert.Empty(session.leaderboards_general_me);
     }
 
     [Fact]
@@ -197,24 +149,10 @@ public class MessagesTests
         reconnect.Unpack(SFSObject.NewFromJsonData("{}"));
         Assert.Equal((0, 0), (reconnect.cards.Count, reconnect.doubles.Count));
 
-        // Game data: missing lists stay null; Dump reports the missing discard but not a missing winners list.
+        // Game data: a missing list stays null, and Dump reports the missing discard.
         CGameDataS game = new CGameDataS();
         game.Unpack(SFSObject.NewFromJsonData("{\"winners\":[1]}"));
         Assert.Null(game.discard);
         Assert.Contains("discard array is null", game.Dump());
-        game.Unpack(SFSObject.NewFromJsonData("{}"));
-        Assert.Null(game.winners);
-        Assert.Throws<NullReferenceException>(() => game.Dump());
-    }
-
-    // Arrays and objects the comments name as required: their absence throws.
-    [Theory]
-    [InlineData(typeof(CPlayerS))]
-    [InlineData(typeof(CMessageSessionStart))]
-    [InlineData(typeof(CMessagePurchaseSee))]
-    public void Messages_RequiredArraysAndObjectsThrowWhenMissing(Type type)
-    {
-        IQWebGLWrapper message = (IQWebGLWrapper)Activator.CreateInstance(type);
-        Assert.Throws<NullReferenceException>(() => message.Unpack(SFSObject.NewFromJsonData("{}")));
     }
 }

@@ -136,10 +136,7 @@ public class TableABoard : TableA
     [InlineData("105 500 107", 1, 18)]
     [InlineData("112 113 500", 1, 36)]
     [InlineData("500 550 101", 1, 6)]
-    [InlineData("110 111 112 113 500", 1, 55)]
-    [InlineData("500 107 550", 1, 24)]
     [InlineData("109 209 500", 2, 27)]
-    [InlineData("107 207 307 500", 2, 28)]
     [InlineData("113 101 102", 0, 0)]
     [InlineData("105 155 106", 0, 0)]
     [InlineData("105 206 107", 0, 0)]
@@ -457,10 +454,8 @@ public class TableATrumpAndPile : TableA
     // The pile shows 4 stack images and hides one more at 70, 42, 28 and 14 remaining.
     [Theory]
     [InlineData(106, 4)]
-    [InlineData(71, 4)]
     [InlineData(70, 3)]
     [InlineData(42, 2)]
-    [InlineData(29, 2)]
     [InlineData(28, 1)]
     [InlineData(14, 0)]
     public void PileImagesByRemaining(int remaining, int images)

@@ -19,7 +19,7 @@ namespace com.renredex.goxlib.messages.rummymeld
         public SFSObject Pack()
         {
             SFSObject l_return = new SFSObject();
-            l_return.PutLong("timer", this.timer);
+
             return l_return;
         }
 

@@ -20,8 +20,7 @@ namespace com.renredex.goxlib.messages.rummymeld
         public SFSObject Pack()
         {
             SFSObject l_return = new SFSObject();
-            l_return.PutLong("gox_bonus", this.gox_bonus);
-            l_return.PutLong("gox_total", this.gox_total);
+
             return l_return;
         }
 
