@@ -1,5 +1,4 @@
 // Stand-in for DOTween's DG.Tweening.DOTween: creates, kills and (host hook ManualUpdate) advances tweens.
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,5 +1,4 @@
 // Stand-in for DOTween's ShortcutExtensions (and its UI/Audio modules): the DO... tweens the game calls on engine components, each targeting its component.
-using System;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,5 +1,4 @@
 // Stand-in for the SimpleJSON library: JSON.Parse and the JSONNode tree, parsing handed to System.Text.Json.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net.Sockets;
 using System.Reflection;
-using System.Threading;
 using com.renredex.goxlib.model.rummymeld;
 using Facebook.Unity;
 using UnityEngine;

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using com.renredex.goxlib.model.rummymeld;
 using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
