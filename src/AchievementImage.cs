@@ -50,20 +50,25 @@ public class AchievementImage : MonoBehaviour, IAnimable {
     }
 
     public void EnterViewport(System.Action completeAction = null) {
-        FadeIn();
+        FadeIn().OnComplete(() => {
+            if (completeAction != null) {
+                completeAction();
+            }
+        });
     }
 
     public void EnterViewport() {
         FadeIn();
     }
 
-    void FadeIn() {
-        Util.FadeColor(Texture, 1f, 0.3f);
+    Tween FadeIn() {
+        Tween fade = Util.FadeColor(Texture, 1f, 0.3f);
         // A locked badge fades its overlay in with the texture; an unlocked one keeps the overlay
         // off.
         if (!IsUnlocked) {
             Util.FadeColor(Overlay, 1f, 0.3f);
         }
+        return fade;
     }
 
     public void ExitViewport(System.Action completeAction = null) {

@@ -35,8 +35,7 @@ public class ActionSequencer
         _isPlaying = true;
         sequene = DOTween.Sequence();
         
-        // With an empty id, _sequenceID keeps its previous value and the tween gets no id, so Kill
-        // cannot target it by id.
+        // With an empty id, _sequenceID keeps its previous value and the tween gets no id.
         if (!String.IsNullOrEmpty(id))
         {
             _sequenceID = id;
@@ -116,6 +115,6 @@ public class ActionSequencer
     {
         // Clears IsPlaying first, since killing does not fire OnComplete.
         SequenceComplete();
-        DOTween.Kill(SequenceId);
+        sequene.Kill();
     }
 }

@@ -237,7 +237,7 @@ public class AnimationManager : MonoBehaviour
                 }
             }, delegate
             {
-                // If OnComplete throws, the exception is dropped so the piece below is still
+                // If OnComplete throws, the exception is logged and the piece below is still
                 // hidden and returned to the pool.
                 try
                 {
@@ -248,6 +248,7 @@ public class AnimationManager : MonoBehaviour
                 }
                 catch (Exception e)
                 {
+                    Util.LogError(e);
                 }
 
                 AnimatingPiece.Hide();
@@ -324,6 +325,7 @@ public class AnimationManager : MonoBehaviour
                             }
                             catch (Exception e)
                             {
+                                Util.LogError(e);
                             }
 
                             AnimatingPiece.Hide();
@@ -359,7 +361,7 @@ public class AnimationManager : MonoBehaviour
             }
         }, delegate
         {
-            // A throwing callback is ignored so the image is still deactivated and recycled.
+            // A throwing callback is logged and the image is still deactivated and recycled.
             try
             {
                 if (onCompleteAction != null)
@@ -369,6 +371,7 @@ public class AnimationManager : MonoBehaviour
             }
             catch (Exception e)
             {
+                Util.LogError(e);
             }
 
             availableImage.gameObject.SetActive(false);
@@ -427,6 +430,7 @@ public class AnimationManager : MonoBehaviour
             {
                 cachedStackedPieces[i].DestroyItself();
             }
+            cachedStackedPieces.Clear();
         }
     }
 

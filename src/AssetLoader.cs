@@ -79,7 +79,8 @@ public class AssetLoader : MonoBehaviour
 		        // On a local miss the file is downloaded and saved to disk. The local entry stays
 		        // registered until the download finishes, so later callers for this URL still
 		        // attach here.
-		        CallLocalRequest(rnd, externalURL, cacheKey,()=> { RequestExternalFile(rnd, externalURL, cacheKey, onRequestError, onRequestComplete, true); });
+		        // The download gets no callbacks of its own: the local entry holds them and runs them once.
+		        CallLocalRequest(rnd, externalURL, cacheKey,()=> { RequestExternalFile(rnd, externalURL, cacheKey, null, null, true); });
 		    }
 		}
     }
@@ -189,8 +190,8 @@ public class AssetLoader : MonoBehaviour
 		    if (_localAssetRequests[externalUrl] != null && _localAssetRequests[externalUrl].OnSuccess != null)
 		    {
 			    _localAssetRequests[externalUrl].OnSuccess();
-			    _localAssetRequests.Remove(externalUrl);
 		    }
+		    _localAssetRequests.Remove(externalUrl);
 	    }
     }
     
@@ -209,9 +210,9 @@ public class AssetLoader : MonoBehaviour
 		    {
 			    // Callbacks run before the entry is removed and before the freed slot is reused.
 			    _externalAssetRequests[externalUrl].OnSuccess();
-			    _externalAssetRequests.Remove(externalUrl);
-			    CallNextPendingRequest(logNo);
 		    }
+		    _externalAssetRequests.Remove(externalUrl);
+		    CallNextPendingRequest(logNo);
 	    }
 	    
 	    //handle any pending local assets
@@ -259,10 +260,9 @@ public class AssetLoader : MonoBehaviour
 		    if (_externalAssetRequests[externalUrl] != null && _externalAssetRequests[externalUrl].OnFail != null)
 		    {
 			    _externalAssetRequests[externalUrl].OnFail();
-			    _externalAssetRequests.Remove(externalUrl);
-			    CallNextPendingRequest(logNo);
 		    }
-
+		    _externalAssetRequests.Remove(externalUrl);
+		    CallNextPendingRequest(logNo);
 	    }
 			    	    
 	    if (_localAssetRequests.ContainsKey(externalUrl))

@@ -105,6 +105,7 @@ public class BoardManager : MonoBehaviour
 				if (BoardRows[i].PieceList[j].PieceCode == cardCode)
 				{
 					RemovePiece(BoardRows[i].PieceList[j], BoardRows[i], clearEntry: true);
+					j--;
 				}
 			}
 		}

@@ -130,6 +130,11 @@ public class ChatBubble : MonoBehaviour, IPointerClickHandler
 
         BackgroundImage.transform.DOScale(Vector3.one, 0.1f);
 
+        // A bubble still fading out from the last message would hide this one at its end.
+        if (_sequence != null)
+        {
+            _sequence.Kill();
+        }
         _sequence = DOTween.Sequence();
 
         _sequence.AppendInterval(DataValues.CHAT_BUBBLE_DISPLAY_TIME).AppendCallback(() =>

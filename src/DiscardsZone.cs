@@ -23,6 +23,7 @@ public class DiscardsZone : MonoBehaviour
     private List<PieceScript> _listDropPieces;
     private Image _imageComponent;
     private bool _isHidden;
+    private bool _scrolledByAdd;
     private Vector3 offsetVect = new Vector3(5, -5);
 
     public List<PieceScript> ListDropPieces {
@@ -78,7 +79,11 @@ public class DiscardsZone : MonoBehaviour
     private void OnValueChanged(Vector2 arg0)
     {
         // Any scroll of the row hides the "discard here" marker; AddPiece is the only place that
-        // shows it again.
+        // shows it again, and the scroll to the end that it makes itself leaves the marker shown.
+        if (_scrolledByAdd) {
+            _scrolledByAdd = false;
+            return;
+        }
         Util.HideObject(DiscardHereDisplayTr.gameObject);
     }
 
@@ -143,6 +148,7 @@ public class DiscardsZone : MonoBehaviour
         ListDropPieces.Add(pieceScript);
 
         Util.ShowObject(DiscardHereDisplayTr.gameObject);
+        _scrolledByAdd = true;
 
         ResizeDiscardsContainer();
 

@@ -160,6 +160,7 @@ public class InstructionsManager : MonoBehaviour
 
     void OnDestroy()
     {
+        EventManager.RemoveEventListener(EventManager.NOTIFY_MSG, OnNotice);
         Timer.OnTimerUpdate -= OnTimerUpdate;
     }
 

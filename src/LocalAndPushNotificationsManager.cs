@@ -11,6 +11,11 @@ public class LocalAndPushNotificationsManager : MonoBehaviour {
         UM_NotificationController.Instance.RetrieveDevicePushId();
 	}
 
+    void OnDestroy()
+    {
+        UM_NotificationController.OnPushIdLoadResult -= OnPushIdLoaded;
+    }
+
     void Update()
     {
         

@@ -72,9 +72,9 @@ public class MeldLine : ReorderableList {
     }
 
     private void OnAddElement(ReorderableListEventStruct arg0) {
-        // Width is set from the source list's child count plus one, times the dropped piece's own
+        // Width is set from this line's child count plus one, times the dropped piece's own
         // width.
-        MeldLineLE.preferredWidth = (arg0.FromList.Content.childCount + 1) * arg0.PieceScript.LayoutElement.preferredWidth;
+        MeldLineLE.preferredWidth = (Content.childCount + 1) * arg0.PieceScript.LayoutElement.preferredWidth;
         arg0.PieceScript.ImageComponent.raycastTarget = false;
         Pieces.Add(arg0.PieceScript);
     }

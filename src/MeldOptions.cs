@@ -157,7 +157,8 @@ public class MeldOptions : MonoBehaviour {
                     MeldButtonTextPair.Show();
                 }
                 if (GameGUI.Instance.ClientMeldingPhase) {
-                    DoneMeldButtonTextPair.Hide();
+                    MeldButtonTextPair.Hide();
+                    DoneMeldButtonTextPair.Show();
                 }
                 CheckCanDeclareTrump();
                 break;

@@ -11,6 +11,7 @@ public class PersonalTimerView : TimerView
 {
     public float maxUnderlayDilateValue = 1;
     private bool _under10;
+    private Tween _pulse;
 
     private void Start()
     {
@@ -40,7 +41,7 @@ public class PersonalTimerView : TimerView
         if (!_under10)
         {
             _under10 = true;
-            UnderlayDilateSetter(0);
+            Pulsate();
         }
     }
 
@@ -69,9 +70,11 @@ public class PersonalTimerView : TimerView
     {
         // Each half-second tween ends by starting the next one toward the other end, so it loops.
         // With max 1 the target goes 1 → 0 → 1.
-        DOTween.To(UnderlayDilateGetter, UnderlayDilateSetter, signScale, .5f).OnComplete(delegate
+        _pulse = DOTween.To(UnderlayDilateGetter, UnderlayDilateSetter, signScale, .5f).OnComplete(delegate
           {
-              Pulsate(signScale >= maxUnderlayDilateValue ? 0 : maxUnderlayDilateValue);
+              // A destroyed view starts no next pulse.
+              if (this)
+                  Pulsate(signScale >= maxUnderlayDilateValue ? 0 : maxUnderlayDilateValue);
           }
         );
     }
@@ -96,6 +99,9 @@ public class PersonalTimerView : TimerView
     private void Reset()
     {
         _under10 = false;
+        // Stops the self-restarting pulse, so a hidden view leaves the shared material alone.
+        if (_pulse != null)
+            _pulse.Kill();
         UnderlayDilateSetter(0);
     }
 

@@ -280,6 +280,10 @@ public class PieceScript : MonoBehaviour, IPointerClickHandler {
         WasBroken = false;
     }
 
+    private void OnDestroy() {
+        EventManager.RemoveEventListener(EventManager.RESET_BROKEN_STATUS, OnResetBrokenStatus);
+    }
+
     private void Awake() {
         // Runs through the setter, so the ownership badge is hidden from the start.
         Steal = StealType.NONE;

@@ -27,7 +27,7 @@ public class PlaySoundScript : MonoBehaviour, IPointerDownHandler, IPointerUpHan
 
     public void PlaySoundClip(string soundKey)
     {
-        Util.Log("PlaySoundScript PlaySoundClip: index: ( " +SoundKey + " - " + SoundKey.ToUpper()+" ) type: "+SoundTypeToBePlayed.ToString());
+        Util.Log("PlaySoundScript PlaySoundClip: index: ( " +soundKey + " - " + soundKey.ToUpper()+" ) type: "+SoundTypeToBePlayed.ToString());
         LocalEventDispatcher.DispatchEvent_PlayOneShotSound(soundKey);
     }
 

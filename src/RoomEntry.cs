@@ -22,7 +22,7 @@ public class RoomEntry : MonoBehaviour, IPointerClickHandler
     /// <summary>
     /// The event system raises no click after a drag, so scrolling the list joins nothing.
     /// </summary>
-    public void OnPointerClick(PointerEventData eventData)
+    public virtual void OnPointerClick(PointerEventData eventData)
     {
         CallClick();
     }

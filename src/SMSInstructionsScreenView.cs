@@ -15,9 +15,8 @@ public class SMSInstructionsScreenView : MonoBehaviour
         set
         {
             _smsPaymentData = value;
-            // The text contains "/n" literally, so no line break is inserted.
             InstructionsDisplay.text =
-                String.Format("Trimite SMS la numarul {0} cu textul {1} /n {2}",
+                String.Format("Trimite SMS la numarul {0} cu textul {1} \n {2}",
                 _smsPaymentData.SMSCallerNumber,
                 _smsPaymentData.SMSGoxTextCode,
                 _smsPaymentData.SMSAvailableNetworks);

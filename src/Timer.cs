@@ -69,7 +69,8 @@ public class Timer : MonoBehaviour
         }
         else
         {
-            // A zero or negative duration completes at once without setting Running.
+            // A zero or negative duration completes at once and stops any running countdown.
+            Running = false;
             CallComplete();
         }
     }
@@ -125,6 +126,7 @@ public class Timer : MonoBehaviour
         if (time > 0)
         {
             time -= roundToInt;
+            AvailableTime = time;
         }
     }
 }

@@ -7,7 +7,7 @@ using UnityEngine.UI;
 /// Scroll-area room entry that fires CallClick on pointer up only while PointerDown is set; a drag
 /// clears it, so scrolling is not taken as a click.
 /// </summary>
-public class TweenedRoomScrollButton : RoomEntry, ITweenedScrollButton {
+public class TweenedRoomScrollButton : RoomEntry, IPointerDownHandler, IBeginDragHandler, IPointerUpHandler, ITweenedScrollButton {
     public RectTransform Child;
     public bool Interractable = true;
     public bool PointerDown;
@@ -61,6 +61,19 @@ public class TweenedRoomScrollButton : RoomEntry, ITweenedScrollButton {
 
     public void SetIndexPositionInScrollArea(int i) {
         IndexPositionInScrollArea = i;
+    }
+
+    /// <summary>
+    /// Left empty so a click is not dispatched twice; clicks come only from OnPointerUp.
+    /// </summary>
+    public override void OnPointerClick(PointerEventData eventData) {
+    }
+
+    public void OnPointerDown(PointerEventData eventData) {
+        if (!Interractable) {
+            return;
+        }
+        PointerDown = true;
     }
 
     public void OnPointerUp(PointerEventData eventData) {

@@ -14,8 +14,9 @@ namespace RektTransform
         {
             Util.Log("Section: " + gameObject.name + " Animate In!");
 
-            // Entering never invokes completeAction. Exiting invokes it right after hiding.
+            // Entering invokes completeAction right after showing, as exiting does after hiding.
             Show();
+            OnComplete(completeAction);
         }
 
         public override void ExitViewport(System.Action completeAction = null)

@@ -43,13 +43,14 @@ public class LibraryTests : EngineTest
     }
 
     [Fact]
-    public void Library_ActionSequencerKillStopsTheSequenceWithItsIdOnly()
+    public void Library_ActionSequencerKillStopsItsLatestSequence()
     {
         List<string> ran = new List<string>();
         SequenceActionData[] Steps(string name) { return new[] { new SequenceActionData { Action = () => ran.Add(name), appendInterval = 1f } }; }
         ActionSequencer named = new ActionSequencer();
         named.CreateSequence(Steps("named"), () => ran.Add("named done"), "seq");
         ActionSequencer unnamed = new ActionSequencer();
+        unnamed.CreateSequence(Steps("replaced"), () => ran.Add("replaced done"), "old");
         unnamed.CreateSequence(Steps("unnamed"), () => ran.Add("unnamed done"));
 
         Frames(1, 0.5f);
@@ -58,8 +59,8 @@ public class LibraryTests : EngineTest
         Assert.False(named.IsPlaying);
         Assert.False(unnamed.IsPlaying);
         Frames(2, 1f);
-        // The sequence without an id has nothing for Kill to target, so it plays on.
-        Assert.Equal(new[] { "unnamed", "unnamed done" }, ran);
+        // Kill stops the latest sequence, with an id or without; one it replaced plays on.
+        Assert.Equal(new[] { "replaced", "replaced done" }, ran);
     }
 
     // P3

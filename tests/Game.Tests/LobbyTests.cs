@@ -120,13 +120,15 @@ public class LobbyTests : EngineTest
     public void AssetLoader_CacheMiss_DownloadsOnceForAll_SavesToDisk_NextAskFromCache()
     {
         string key = Key();
-        bool[] done = new bool[3];
+        int[] done = new int[3];
         for (int i = 0; i < done.Length; i++)
         {
             int n = i;
-            AssetLoader.RequestLocalFile(Url(key), key, null, () => done[n] = true);
+            AssetLoader.RequestLocalFile(Url(key), key, null, () => done[n]++);
         }
-        WaitFor(() => done.All(d => d));
+        WaitFor(() => done.All(d => d > 0));
+        Frames(2);
+        Assert.Equal(new[] { 1, 1, 1 }, done);
         Assert.Equal(1, Gets(key));
         Assert.True(File.Exists(CachePath(key)));
 
@@ -173,6 +175,37 @@ public class LobbyTests : EngineTest
         AssetLoader.RequestLocalFile(Url(pending), pending, null, () => done = true);
         WaitFor(() => failed.Count == missing.Length && done);
         Assert.Equal(1, Gets(pending));
+    }
+
+    [Fact]
+    public void AssetLoader_RequestsWithoutCallbacks_FreeTheirEntries()
+    {
+        // Failed downloads, then loaded ones, fill every slot; each time a request behind them still loads.
+        foreach (string prefix in new[] { "missing", "" })
+        {
+            foreach (int i in Enumerable.Range(0, DataValues.MAX_ACTIVE_WWW_REQUESTS))
+            {
+                string key = prefix + Key();
+                AssetLoader.RequestLocalFile(Url(key), key, null, null);
+            }
+            string pending = Key();
+            bool done = false;
+            AssetLoader.RequestLocalFile(Url(pending), pending, null, () => done = true);
+            WaitFor(() => done);
+        }
+
+        // A disk hit asked without a callback leaves nothing behind for the next caller to wait on.
+        string cached = Key();
+        bool loaded = false;
+        AssetLoader.RequestLocalFile(Url(cached), cached, null, () => loaded = true);
+        WaitFor(() => loaded);
+        Overlord.AssetDictionary.Remove(cached);
+        AssetLoader.RequestLocalFile(Url(cached), cached, null, null);
+        Frames(1);
+        Overlord.AssetDictionary.Remove(cached);
+        loaded = false;
+        AssetLoader.RequestLocalFile(Url(cached), cached, null, () => loaded = true);
+        WaitFor(() => loaded);
     }
 
     [Fact]
@@ -408,8 +441,14 @@ public class LobbyTests : EngineTest
         Frames(20);
         Assert.Equal((1.0, 1.2), (scale(0), scale(3)));
 
+        TweenedRoomScrollButton dragged = C<TweenedRoomScrollButton>("Room2");
+        dragged.OnPointerDown(null);
+        dragged.OnBeginDrag(null);
+        dragged.OnPointerUp(null);
         Engine.Tap(Go("Room3"));
         WaitFor(() => Regex.IsMatch(Output, "REQ REQ_ROOM_JOIN .*\"room_id\":3"));
+        Frames(5);
+        Assert.Single(Regex.Matches(Output, "REQ REQ_ROOM_JOIN "));
     }
 
     // ------------------------------------------------------------------ L15 to L20
@@ -428,7 +467,7 @@ public class LobbyTests : EngineTest
         screen.EnterViewport();
         Frames(15);
         Assert.Equal((true, 0f), (screen.Container.gameObject.activeSelf, screen.Container.localPosition.y));
-        Assert.Equal("Trimite SMS la numarul 1234 cu textul GOX /n all", Txt("SMSInstructionsText"));
+        Assert.Equal("Trimite SMS la numarul 1234 cu textul GOX \n all", Txt("SMSInstructionsText"));
         Assert.Equal("Const total SMS:2EUR", Txt("SMSCostText"));
         Assert.StartsWith("Dupa confirmare", Txt("SMSFooterText"));
         Engine.Tap(Go("SMSCloseButton"));
@@ -449,9 +488,10 @@ public class LobbyTests : EngineTest
         Assert.Equal(1, Gets("achievements/" + id));
         Assert.Equal(0f, achievement.Texture.color.a);
 
-        achievement.EnterViewport();
+        bool entered = false;
+        achievement.EnterViewport(() => entered = true);
         Frames(15);
-        Assert.Equal((1f, 1f), (achievement.Texture.color.a, achievement.Overlay.color.a));
+        Assert.Equal((1f, 1f, true), (achievement.Texture.color.a, achievement.Overlay.color.a, entered));
         achievement.Unlock();
         Assert.False(achievement.Overlay.gameObject.activeSelf);
         achievement.ExitViewport();
@@ -492,6 +532,10 @@ public class LobbyTests : EngineTest
         Frames(15);
         Assert.Equal((720f, false), (shop.Container.localPosition.y, shop.Container.gameObject.activeSelf));
         Assert.True(Played("sfx_goxshop_out"));
+
+        bool entered = false;
+        C<GoxShopSectionUI>("GoxSection").EnterViewport(() => entered = true);
+        Assert.True(entered && Go("GoxSectionContainer").activeSelf);
     }
 
     [Fact]

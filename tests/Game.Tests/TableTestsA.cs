@@ -180,17 +180,17 @@ public class TableABoard : TableA
     public void PointsRemoveAndEmpty()
     {
         OpenTable();
-        List<PieceScript> tiles = Lay("105 500 _ 113");
+        List<PieceScript> tiles = Lay("105 500 500 _ 113");
         Lay("201", 1);
-        Assert.Equal(69, Board.GetPointsOnBoard());
+        Assert.Equal(119, Board.GetPointsOnBoard());
         Board.RemovePieceFromBoard(500);
         Frames(1);
-        Assert.True(tiles[1] == null);
+        Assert.True(tiles[1] == null && tiles[2] == null);
         Assert.Equal(19, Board.GetPointsOnBoard());
         Board.EmptyBoardRows();
         Frames(1);
         Assert.Equal(0, Board.PiecesCount);
-        Assert.True(tiles[0] == null && tiles[2] == null);
+        Assert.True(tiles[0] == null && tiles[3] == null);
         Assert.Equal(0, Board.BoardRows[1].transform.childCount);
     }
 }
@@ -507,6 +507,8 @@ public class TableAMeldButtons : TableA
         Assert.True(Shown("MeldButton") && !Shown("DeclareTrumpButton"));
         Tap("MeldButton");
         Assert.True(Gui.ClientMeldingPhase && Shown("DoneButton") && !Shown("MeldButton"));
+        GameState = State.DISCARD;
+        Assert.True(Shown("DoneButton") && !Shown("MeldButton"));
         Tap(tiles[0]);
         Assert.True(Shown("UndoButton"));
         Assert.Equal(1, Board.PiecesCount);

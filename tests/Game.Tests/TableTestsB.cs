@@ -434,8 +434,11 @@ public class TableBTimer : TableBTest
         Timer.StartTimer(11.5f);
         Frames(1);
         Assert.True(timers.CurrentTimer.gameObject.activeSelf);
+        Timer.SubtractLoadingTime(5f);
+        Frames(1);
+        Assert.Equal(6, Timer.Delta);
         Timer.StartTimer(0f);
-        Assert.False(Active("GlobalTimer") || Active("PersonalTimer"));
+        Assert.False(Active("GlobalTimer") || Active("PersonalTimer") || Timer.Running);
     }
 }
 
@@ -461,7 +464,13 @@ public class TableBChatAndBoard : TableBTest
         Tap("ChatBubble");
         Frames(12);
         Assert.False(Active("ChatPanel"));
-        Frames(90);
+        // A message that comes while the bubble fades out stays its full time.
+        Frames(70);
+        bubble.UpdateMessage("During the fade");
+        Frames(15);
+        Assert.True(Active("ChatBubble"));
+        Assert.Equal("During the fade", bubble.Message);
+        Frames(120);
         Assert.False(Active("ChatBubble"));
     }
 

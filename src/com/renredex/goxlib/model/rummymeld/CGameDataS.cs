@@ -70,9 +70,11 @@ namespace com.renredex.goxlib.model.rummymeld
 			str += "trump: " + this.trump + "\n";
 			str += "doubles_small: " + this.doubles_small + "\n";
 			str += "doubles_large: " + this.doubles_large + "\n";
-			// Unlike discard, winners is not null-checked, so Dump throws if Unpack has not run or
-			// gave no list.
-			str += "winners.count: " + this.winners.Count + "\n";
+			if (this.winners != null) {
+				str += "winners.count: " + this.winners.Count + "\n";
+			} else {
+				str += "winners array is null\n";
+			}
 			str += "current_card: " + this.current_card + "\n";
 			if (this.discard != null) {
 				str += "discard.count: " + this.discard.Count + "\n";
