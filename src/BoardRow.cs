@@ -55,9 +55,6 @@ public class BoardRow : ReorderableList
     {
         if (piece == null)
             return;
-        // A broken tile stops listening for the reset before it goes.
-        if (piece.WasBroken)
-            piece.WasBroken = false;
         Destroy(piece.gameObject);
     }
 

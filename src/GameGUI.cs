@@ -535,7 +535,6 @@ public class GameGUI : MonoBehaviour
             }
             else
             {
-                piece.WasBroken = false;
                 Destroy(piece.gameObject);
             }
         }
