@@ -204,9 +204,9 @@ public class AudioManager : MonoBehaviour
 		{
 			// Random.Range with int bounds excludes the upper bound, so with 3 tracks this picks
 			// 0, 1 or 2.
-			int num = Mathf.Clamp(UnityEngine.Random.Range(0, AudioSoundtracksAssets.Count), 0, AudioSoundtracksAssets.Count - 1);
-			Log("Rnd MenuScene Sndtrk... track: " + num);
-			AudioSoundtrackSource.clip = AudioSoundtracksAssets[num].AudioClip;
+			int trackIndex = Mathf.Clamp(UnityEngine.Random.Range(0, AudioSoundtracksAssets.Count), 0, AudioSoundtracksAssets.Count - 1);
+			Log("Rnd MenuScene Sndtrk... track: " + trackIndex);
+			AudioSoundtrackSource.clip = AudioSoundtracksAssets[trackIndex].AudioClip;
 			AudioSoundtrackSource.Play();
 			AudioSoundtrackSource.loop = true;
 			// The new clip starts at the faded-out volume and rises to the menu volume over 2 s.
@@ -218,9 +218,9 @@ public class AudioManager : MonoBehaviour
 	{
 		if (GameSceneSoundtrack && MusicEnabled && Overlord.MusicToggle)
 		{
-			int num = Mathf.Clamp(UnityEngine.Random.Range(0, AudioSoundtracksAssets.Count), 0, AudioSoundtracksAssets.Count - 1);
-			Log("Rnd GameScene Sndtrk... track: " + num);
-			AudioSoundtrackSource.clip = AudioSoundtracksAssets[num].AudioClip;
+			int trackIndex = Mathf.Clamp(UnityEngine.Random.Range(0, AudioSoundtracksAssets.Count), 0, AudioSoundtracksAssets.Count - 1);
+			Log("Rnd GameScene Sndtrk... track: " + trackIndex);
+			AudioSoundtrackSource.clip = AudioSoundtracksAssets[trackIndex].AudioClip;
 			AudioSoundtrackSource.Play();
 			AudioSoundtrackSource.loop = true;
 			AudioSoundtrackSource.DOFade(Overlord.AudioData.Game_Soundtrack_Volume, 2f);

@@ -242,8 +242,7 @@ public class CreditItemView : MonoBehaviour
 
     public void AddTag(CreditItemTagModel tagData)
     {
-        GameObject tagPrefs = Instantiate(Overlord.PrefabData.CreditItemTagViewPrefab);
-        CreditItemTagView tag = tagPrefs.GetComponent<CreditItemTagView>();
+        CreditItemTagView tag = Instantiate(Overlord.PrefabData.CreditItemTagViewPrefab).GetComponent<CreditItemTagView>();
         tag.Data = tagData;
         tag.RectTransform.SetParent(TagsContainer);
 

@@ -46,11 +46,11 @@ public class DailyBonusManager : MonoBehaviour
 			{
 				// Whole days are split off first, and only hours, minutes and seconds are shown.
 				// For example, 3725 gives 01:02:05. Negative values leave the text unchanged.
-				float num = Mathf.Floor(_timeRemaining / 86400);
-				float num2 = Mathf.Floor((float)(_timeRemaining - num * 86400f) / 3600f);
-				float num3 = Mathf.Floor((_timeRemaining - num * 86400f - num2 * 3600f) / 60f);
-				float num4 = Mathf.Floor(_timeRemaining - num * 86400f - num2 * 3600f - num3 * 60f);
-				CountdownDisplay.text = Util.AddZeroIfSmallerThanTen(Mathf.FloorToInt(num2)) + ":" + Util.AddZeroIfSmallerThanTen(Mathf.FloorToInt(num3)) + ":" + Util.AddZeroIfSmallerThanTen(Mathf.FloorToInt(num4));
+				float days = Mathf.Floor(_timeRemaining / 86400);
+				float hours = Mathf.Floor((_timeRemaining - days * 86400f) / 3600f);
+				float minutes = Mathf.Floor((_timeRemaining - days * 86400f - hours * 3600f) / 60f);
+				float seconds = Mathf.Floor(_timeRemaining - days * 86400f - hours * 3600f - minutes * 60f);
+				CountdownDisplay.text = Util.AddZeroIfSmallerThanTen(Mathf.FloorToInt(hours)) + ":" + Util.AddZeroIfSmallerThanTen(Mathf.FloorToInt(minutes)) + ":" + Util.AddZeroIfSmallerThanTen(Mathf.FloorToInt(seconds));
 			}
 		}
 	}
@@ -184,9 +184,9 @@ public class DailyBonusManager : MonoBehaviour
 		return true;
 	}
 
-	private void CountdownUpdate(int obj)
+	private void CountdownUpdate(int secondsLeft)
 	{
-		TimeRemaining = obj;
+		TimeRemaining = secondsLeft;
 	}
 
 	public void OnDestroy()

@@ -168,9 +168,9 @@ public class FacebookWrapper : MonoBehaviour
             case "success":
                 // Only the first user entry is used; an empty or missing array makes these lookups
                 // fail.
-                JSONArray userInfertiel = rslt["user"].AsArray;
-                int uid = userInfertiel[0]["uid"].AsInt;
-                string sessionToken = userInfertiel[0]["token"];
+                JSONArray users = rslt["user"].AsArray;
+                int uid = users[0]["uid"].AsInt;
+                string sessionToken = users[0]["token"];
 
                 Overlord.Instance.Login(uid.ToString(), sessionToken);
                 // The flag is cleared after Login, so it marks only the window between starting

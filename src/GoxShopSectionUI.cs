@@ -74,8 +74,7 @@ public class GoxShopSectionUI : SectionUI
             //Parsing Data;
             for (int i = 0; i < list.Count; i++)
             {
-                GameObject creditItemPrefab = Instantiate(Overlord.PrefabData.CreditItemViewPrefab);
-                CreditItemView item = creditItemPrefab.GetComponent<CreditItemView>();
+                CreditItemView item = Instantiate(Overlord.PrefabData.CreditItemViewPrefab).GetComponent<CreditItemView>();
                 item.Data = list[i];
                 item.RectTransform.SetParent(ScrollRect.content);
                 // Parenting can carry over a scale from the canvas, so it is reset to 1.

@@ -56,8 +56,8 @@ public class LoginScreenUI : ScreenUI {
         ShowVerifyVersion();
     }
 
-    void Log(string enablecheckappversion) {
-        Util.Log("LoginScreen " + enablecheckappversion);
+    void Log(string text) {
+        Util.Log("LoginScreen " + text);
     }
 
     public void DisableCheckAppVersion() {

@@ -420,14 +420,12 @@ public class Overlord : MonoBehaviour
 
     public void SendRequestDeclareTrump()
     {
-        CReqdataIngameTrumpDeclare request = new CReqdataIngameTrumpDeclare();
-        SendExtensionRequest(CReqdataIngameTrumpDeclare.COMMAND_NAME, request.Pack());
+        SendExtensionRequest(CReqdataIngameTrumpDeclare.COMMAND_NAME, new CReqdataIngameTrumpDeclare().Pack());
     }
 
     public void SendRequestRefuseGame()
     {
-        CReqdataIngameRefuse request = new CReqdataIngameRefuse();
-        SendExtensionRequest(CReqdataIngameRefuse.COMMAND_NAME, request.Pack());
+        SendExtensionRequest(CReqdataIngameRefuse.COMMAND_NAME, new CReqdataIngameRefuse().Pack());
     }
 
     public void SendRequestDeclareDoubles(PieceScript piece)

@@ -51,8 +51,7 @@ public class SMSPayments
 
     private static CreditItemModel FindOffer(string smsCode)
     {
-        CreditItemModel offer = FindOffer(Overlord.GoxPaymentsInfoArray, smsCode);
-        return offer ?? FindOffer(Overlord.ChipsPaymentsInfoArray, smsCode);
+        return FindOffer(Overlord.GoxPaymentsInfoArray, smsCode) ?? FindOffer(Overlord.ChipsPaymentsInfoArray, smsCode);
     }
 
     private static CreditItemModel FindOffer(System.Collections.Generic.List<CreditItemModel> offers, string smsCode)

@@ -11,9 +11,9 @@ namespace UnityEngine.EventSystems
         {
             try
             {
-                // -1 is the mouse left-button pointer id. The dictionary lookup throws until that
+                // kMouseLeftId (-1) is the mouse left-button pointer id. The dictionary lookup throws until that
                 // pointer has data, and null is returned then.
-                return m_PointerData[-1];
+                return m_PointerData[kMouseLeftId];
             }
             catch (System.Exception)
             {
