@@ -391,22 +391,22 @@ public class AnimationManager : MonoBehaviour
 
     private Image GetAvailableImage()
     {
-        Image alknanimateImage = null;
+        Image animatingImage = null;
 
         if (AvailableAnimatingImages.Count > 0)
         {
             Log("Existing OLD Animating Image in stack....");
-            alknanimateImage = AvailableAnimatingImages[AvailableAnimatingImages.Count - 1];
-            AvailableAnimatingImages.Remove(alknanimateImage);
-            UsedAnimatingImages.Add(alknanimateImage);
+            animatingImage = AvailableAnimatingImages[AvailableAnimatingImages.Count - 1];
+            AvailableAnimatingImages.Remove(animatingImage);
+            UsedAnimatingImages.Add(animatingImage);
         }
         else
         {
             Log("Creating NEW Animating Image in stack....");
-            alknanimateImage = CreateAnimatingImage();
+            animatingImage = CreateAnimatingImage();
         }
 
-        return alknanimateImage;
+        return animatingImage;
     }
 
     #region Animating Stacked Pieces

@@ -34,12 +34,12 @@ public class BoardManager : MonoBehaviour
 
 	private int GetBoardNoOfPieces()
 	{
-		int num = 0;
+		int count = 0;
 		for (int i = 0; i < BoardRows.Count; i++)
 		{
-			num += BoardRows[i].PieceList.Count;
+			count += BoardRows[i].PieceList.Count;
 		}
-		return num;
+		return count;
 	}
 
 	private void Awake()
@@ -128,34 +128,34 @@ public class BoardManager : MonoBehaviour
 	private void EvaluatePiecesOnBoard(BoardStatus boardStatus)
 	{
 		Util.Log("EvaluatePiecesOnBoard...");
-		int num = 0;
-		int num2 = 0;
-		int num3 = 0;
+		int meldsNo = 0;
+		int meldsPoints = 0;
+		int meldsRuns = 0;
 		boardStatus.BoardMeldGroupsList = CheckBoardForGroups();
-		num += boardStatus.BoardMeldGroupsList.Count;
+		meldsNo += boardStatus.BoardMeldGroupsList.Count;
 		for (int i = 0; i < boardStatus.BoardMeldGroupsList.Count; i++)
 		{
 			Util.Log("Meld: " + Util.LogArrayCardNumberAndColor(boardStatus.BoardMeldGroupsList[i]));
-			num2 += Util.GetMeldPoints(boardStatus.BoardMeldGroupsList[i]);
-			num3 += (Util.EvaluateMeldRun(boardStatus.BoardMeldGroupsList[i]) ? 1 : 0);
+			meldsPoints += Util.GetMeldPoints(boardStatus.BoardMeldGroupsList[i]);
+			meldsRuns += (Util.EvaluateMeldRun(boardStatus.BoardMeldGroupsList[i]) ? 1 : 0);
 		}
 		Util.Log("From Melds on Board: ");
-		Util.Log("Melds Points: " + num2);
-		Util.Log("Melds Runs " + num3);
+		Util.Log("Melds Points: " + meldsPoints);
+		Util.Log("Melds Runs " + meldsRuns);
 		if (boardStatus.HasPendingMelds)
 		{
 			for (int j = 0; j < boardStatus.PendingMelds.Count; j++)
 			{
-				num2 += Util.GetMeldPoints(boardStatus.PendingMelds[j]);
-				num3 += (Util.EvaluateMeldRun(boardStatus.PendingMelds[j]) ? 1 : 0);
+				meldsPoints += Util.GetMeldPoints(boardStatus.PendingMelds[j]);
+				meldsRuns += (Util.EvaluateMeldRun(boardStatus.PendingMelds[j]) ? 1 : 0);
 			}
 			Util.Log("With Pending melds: ");
-			Util.Log("Melds Points: " + num2);
-			Util.Log("Melds Runs " + num3);
+			Util.Log("Melds Points: " + meldsPoints);
+			Util.Log("Melds Runs " + meldsRuns);
 		}
 		// Example: one board meld worth 20 plus a pending run worth 15 gives meldsNo 1, points 35,
 		// runs 1.
-		boardStatus.MeldsError = EvaluateMeldsData(num, num2, num3);
+		boardStatus.MeldsError = EvaluateMeldsData(meldsNo, meldsPoints, meldsRuns);
 	}
 
 	private void Log(object obj)
@@ -212,7 +212,7 @@ public class BoardManager : MonoBehaviour
 		{
 			if (Util.EvaluateMeld(meldLists[i]))
 			{
-				string text = "  VALID Meld: - ";
+				string message = "  VALID Meld: - ";
 				for (int j = 0; j < meldLists[i].Count; j++)
 				{
 					meldLists[i][j].ValidMeldPiece();
@@ -221,20 +221,20 @@ public class BoardManager : MonoBehaviour
 					meldLists[i][j].MeldGroup = meldLists[i];
 					meldLists[i][j].OnMeldClick = OnMeldGroupClick;
 				}
-				text = text + Util.LogArrayCardNumberAndColor(meldLists[i]) + " - ";
-				Util.Log(text);
+				message = message + Util.LogArrayCardNumberAndColor(meldLists[i]) + " - ";
+				Util.Log(message);
 			}
 			else
 			{
-				string text2 = "INVALID Meld: - ";
+				string message = "INVALID Meld: - ";
 				for (int k = 0; k < meldLists[i].Count; k++)
 				{
 					meldLists[i][k].InValidMeldPiece();
 					// Clearing MeldGroup keeps invalid groups from being passed on as melds.
 					meldLists[i][k].MeldGroup = null;
 				}
-				text2 = text2 + Util.LogArrayCardNumberAndColor(meldLists[i]) + " - ";
-				Util.Log(text2);
+				message = message + Util.LogArrayCardNumberAndColor(meldLists[i]) + " - ";
+				Util.Log(message);
 			}
 		}
 	}
@@ -320,15 +320,15 @@ public class BoardManager : MonoBehaviour
 	/// </summary>
 	public int GetPointsOnBoard()
 	{
-		int num = 0;
+		int points = 0;
 		for (int i = 0; i < BoardRows.Count; i++)
 		{
 			for (int j = 0; j < BoardRows[i].PieceList.Count; j++)
 			{
-				num += Util.GetPiecePoints(BoardRows[i].PieceList[j].PieceCode);
+				points += Util.GetPiecePoints(BoardRows[i].PieceList[j].PieceCode);
 			}
 		}
-		Util.Log("GetPointsOnBoard... " + num);
-		return num;
+		Util.Log("GetPointsOnBoard... " + points);
+		return points;
 	}
 }

@@ -71,8 +71,7 @@ public class ChatBubble : MonoBehaviour, IPointerClickHandler
     [ContextMenu("UpdateText2")]
     public void UpdateText_2()
     {
-        string _data = "Bacon ipsum dolor amet spare ribs !";
-        UpdateMessage(_data);
+        UpdateMessage("Bacon ipsum dolor amet spare ribs !");
     }
 
     private DG.Tweening.Sequence _sequence;

@@ -180,9 +180,9 @@ public class DoublesZone : MonoBehaviour
         SmallDoubles = 0;
     }
 
-    public void AnimateVertical(float f, float defaultAnimSpeed)
+    public void AnimateVertical(float toPosition, float defaultAnimSpeed)
     {
-        ImagesContainer.DOAnchorPosY(f, defaultAnimSpeed).SetEase(Ease.InOutQuint);
-        TextsContainer.DOAnchorPosY(f, defaultAnimSpeed).SetEase(Ease.InOutQuint);
+        ImagesContainer.DOAnchorPosY(toPosition, defaultAnimSpeed).SetEase(Ease.InOutQuint);
+        TextsContainer.DOAnchorPosY(toPosition, defaultAnimSpeed).SetEase(Ease.InOutQuint);
     }
 }

@@ -164,20 +164,21 @@ public class InstructionsManager : MonoBehaviour
         Timer.OnTimerUpdate -= OnTimerUpdate;
     }
 
-    void OnTimerUpdate(float obj)
+    void OnTimerUpdate(float timeRemaining)
     {
         if (!TimerProgressColorChange) return;
-        // 4 < obj < 9 gives the yellow pulse; the else branch only sees obj <= 4 and gives red.
+        // 4 < timeRemaining < 9 gives the yellow pulse; the else branch only sees timeRemaining <= 4
+        // and gives red.
         // For example, 6 is yellow, 4.5 is yellow because the first branch is tested first, 3 is
         // red, and 9 or more changes nothing. Each call kills and restarts the tween.
-        if (4f < obj && obj < 9f)
+        if (4f < timeRemaining && timeRemaining < 9f)
         {
             TimerProgressFillImage.DOKill();
             TimerProgressFillImage.DOColor(YellowMinColorHex.FromHex(), 0.5f).OnComplete(
                 () => { StartColorLoop(YellowMinColorHex, YellowMaxColorHex); }
                 );
         }
-        else if (obj <= 5f) 
+        else if (timeRemaining <= 5f) 
         {
             TimerProgressFillImage.DOKill();
             TimerProgressFillImage.DOColor(RedMinColorHex.FromHex(), 0.5f).OnComplete(
@@ -242,7 +243,7 @@ public class InstructionsManager : MonoBehaviour
         StartCoroutine(_stickResetEnumerator);
     }
 
-    public void AnimateOut(Action<String> callback, string arg0)
+    public void AnimateOut(Action<String> callback, string callbackArgument)
     {
         // Moves down by the container's own height, out of view. The callback runs when the 0.3 s
         // slide completes.
@@ -250,7 +251,7 @@ public class InstructionsManager : MonoBehaviour
         {
             if (callback != null)
             {
-                callback(arg0);
+                callback(callbackArgument);
             }
         });
     }
@@ -267,11 +268,11 @@ public class InstructionsManager : MonoBehaviour
         }
     }
 
-    public void UpdateText(String arg0, InstructionType type)
+    public void UpdateText(String term, InstructionType type)
     {
         HandleType(type);
-        Log("Term set: " + arg0);
-        LocalizeDisplay.SetTerm(arg0);
+        Log("Term set: " + term);
+        LocalizeDisplay.SetTerm(term);
         ResetProgressBar();
         AnimateIn();
     }

@@ -104,9 +104,9 @@ public class MeldZoneScript : MonoBehaviour {
         CorrectContainerWidth(GetLongestMeldLineListCount());
     }
 
-    private void CorrectContainerHeight(int i) {
+    private void CorrectContainerHeight(int rowCount) {
         // Height is rows times the prefab's preferred height. With 3 rows at 100 it is 300.
-        _contentRectTransform.SetHeight(i * MeldLinePrefab.preferredHeight);
+        _contentRectTransform.SetHeight(rowCount * MeldLinePrefab.preferredHeight);
     }
 
     /// <summary>

@@ -79,14 +79,14 @@ public class PersonalTimerView : TimerView
         );
     }
 
-    private void UnderlayDilateSetter(float pnewvalue)
+    private void UnderlayDilateSetter(float value)
     {
         if (SecondsDisplay != null)
             if (SecondsDisplay.fontSharedMaterial != null)
             {
                 // The material is shared, so every text using it gets the new outline width.
                 // UpdateMeshPadding refits the mesh to that width.
-                SecondsDisplay.fontSharedMaterial.SetFloat(ShaderUtilities.ID_OutlineWidth, pnewvalue);
+                SecondsDisplay.fontSharedMaterial.SetFloat(ShaderUtilities.ID_OutlineWidth, value);
                 SecondsDisplay.UpdateMeshPadding();
             }
     }

@@ -112,7 +112,7 @@ public class ProgressBarTimer : MonoBehaviour
                 // Percent of AvailableTime still left: Delta 30 of 60 gives 50, tweened to a fill
                 // of 0.5 over one second.
                 currentPercent = Timer.Delta * 100 / Timer.AvailableTime;
-                progressTween = DOTween.To(() => FillAmmount, (gj) => { FillAmmount = gj; },
+                progressTween = DOTween.To(() => FillAmmount, (fillAmount) => { FillAmmount = fillAmount; },
                     currentPercent / 100, 1).SetEase(Ease.InOutExpo);
             }
         }
@@ -125,8 +125,8 @@ public class ProgressBarTimer : MonoBehaviour
         Timer.OnTimerComplete -= OnTimerComplete;
     }
 
-    private void gj(float x)
+    private void SetFillAmount(float fillAmount)
     {
-        FillAmmount = x;
+        FillAmmount = fillAmount;
     }
 }

@@ -125,9 +125,9 @@ public class StackedPileZone : MonoBehaviour
         Util.ShowObject(TextsContainer.gameObject);
     }
 
-    public void AnimateVertical(float f, float defaultAnimSpeed)
+    public void AnimateVertical(float toPosition, float defaultAnimSpeed)
     {
-        ImagesContainer.DOAnchorPosY(f, defaultAnimSpeed).SetEase(Ease.InOutQuint);
-        TextsContainer.DOAnchorPosY(f, defaultAnimSpeed).SetEase(Ease.InOutQuint);
+        ImagesContainer.DOAnchorPosY(toPosition, defaultAnimSpeed).SetEase(Ease.InOutQuint);
+        TextsContainer.DOAnchorPosY(toPosition, defaultAnimSpeed).SetEase(Ease.InOutQuint);
     }
 }

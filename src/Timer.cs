@@ -121,11 +121,11 @@ public class Timer : MonoBehaviour
         Running = false;
     }
 
-    public static void SubtractLoadingTime(float roundToInt)
+    public static void SubtractLoadingTime(float loadingTime)
     {
         if (time > 0)
         {
-            time -= roundToInt;
+            time -= loadingTime;
             AvailableTime = time;
         }
     }

@@ -65,9 +65,9 @@ public class TrumpZone : MonoBehaviour, IPointerClickHandler
         CallPickUpTrump();
     }
 
-    public void AnimateVertical(float f, float defaultAnimSpeed)
+    public void AnimateVertical(float toPosition, float defaultAnimSpeed)
     {
-        ImagesContainer.DOAnchorPosY(f, defaultAnimSpeed).SetEase(Ease.InOutQuint);
-        TextsContainer.DOAnchorPosY(f, defaultAnimSpeed).SetEase(Ease.InOutQuint);
+        ImagesContainer.DOAnchorPosY(toPosition, defaultAnimSpeed).SetEase(Ease.InOutQuint);
+        TextsContainer.DOAnchorPosY(toPosition, defaultAnimSpeed).SetEase(Ease.InOutQuint);
 	}
 }
