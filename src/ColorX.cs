@@ -25,8 +25,7 @@ public static class ColorX {
         var G = ((HexToInt(color[3]) + (HexToInt(color[2])*16))/255f);
         var B = ((HexToInt(color[5]) + (HexToInt(color[4])*16))/255f);
         var A = color.Length >= 8 ? ((HexToInt(color[7]) + (HexToInt(color[6])*16))/255f) : 1f;
-        var _color = new Color {r=R, g=G, b=B, a=A};
-        return _color;
+        return new Color {r=R, g=G, b=B, a=A};
     }
 
     public static Color FromInt(int r, int g, int b, int a = 255) {

@@ -9,6 +9,6 @@ namespace com.renredex.goxlib
     {
         SFSObject Pack();
 
-        void Unpack(ISFSObject obj);
+        void Unpack(ISFSObject p_data);
     }
 }

@@ -87,33 +87,33 @@ namespace com.renredex.goxlib.messages.rummymeld
 			this.leaderboards_general		= new ArrayList();
 			foreach(ISFSObject l_row in p_data.GetSFSArray("leaderboards_general"))
 			{
-				CLeaderS l_shop_item		= new CLeaderS();
-				l_shop_item.Unpack(l_row);
-				this.leaderboards_general.Add(l_shop_item);
+				CLeaderS l_leader		= new CLeaderS();
+				l_leader.Unpack(l_row);
+				this.leaderboards_general.Add(l_leader);
 			}
 
 			this.leaderboards_monthly		= new ArrayList();
 			foreach(ISFSObject l_row in p_data.GetSFSArray("leaderboards_monthly"))
 			{
-				CLeaderS l_shop_item		= new CLeaderS();
-				l_shop_item.Unpack(l_row);
-				this.leaderboards_monthly.Add(l_shop_item);
+				CLeaderS l_leader		= new CLeaderS();
+				l_leader.Unpack(l_row);
+				this.leaderboards_monthly.Add(l_leader);
 			}
 
 			this.leaderboards_monthly_me		= new ArrayList();
 			foreach(ISFSObject l_row in p_data.GetSFSArray("leaderboards_monthly_me"))
 			{
-				CLeaderS l_shop_item		= new CLeaderS();
-				l_shop_item.Unpack(l_row);
-				this.leaderboards_monthly_me.Add(l_shop_item);
+				CLeaderS l_leader		= new CLeaderS();
+				l_leader.Unpack(l_row);
+				this.leaderboards_monthly_me.Add(l_leader);
 			}
 
 			this.leaderboards_general_me		= new ArrayList();
 			foreach(ISFSObject l_row in p_data.GetSFSArray("leaderboards_general_me"))
 			{
-				CLeaderS l_shop_item		= new CLeaderS();
-				l_shop_item.Unpack(l_row);
-				this.leaderboards_general_me.Add(l_shop_item);
+				CLeaderS l_leader		= new CLeaderS();
+				l_leader.Unpack(l_row);
+				this.leaderboards_general_me.Add(l_leader);
 			}
 		}
 	}

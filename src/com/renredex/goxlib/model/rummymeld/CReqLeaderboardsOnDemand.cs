@@ -4,7 +4,7 @@ using Sfs2X.Protocol.Serialization;
 namespace com.renredex.goxlib.model.rummymeld
 {
     /// <summary>
-    /// The class name differs from the file name, and the command string is "REQ_LOBBYONDEMAND".
+    /// The class name differs from its command string, "REQ_LOBBYONDEMAND".
     /// Search by that string, not by class name.
     /// </summary>
     public class CReqLeaderboardsOnDemand : SerializableSFSType, IQWebGLWrapper
