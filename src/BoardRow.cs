@@ -95,7 +95,7 @@ public class BoardRow : ReorderableList
                 others.Add(PieceList[i]);
         }
 
-        float width = GetPieceWidth(piece);
+        float width = Util.GetPieceWidth(piece);
         int slot = Mathf.Clamp(index, 0, others.Count);
         float x;
         if (slot > 0)
@@ -116,11 +116,5 @@ public class BoardRow : ReorderableList
             other.localPosition = new Vector3(nextFree, other.localPosition.y, other.localPosition.z);
             nextFree += width;
         }
-    }
-
-    private static float GetPieceWidth(PieceScript piece)
-    {
-        float width = piece.RectTransform.GetWidth();
-        return width > 0f ? width : DataValues.PIECE_WIDTH;
     }
 }

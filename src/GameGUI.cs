@@ -501,7 +501,7 @@ public class GameGUI : MonoBehaviour
         {
             PieceScript piece = Instantiate(Overlord.PrefabData.PiecePrefab).GetComponent<PieceScript>();
             piece.PieceCode = codes[i];
-            float width = GetPieceWidth(piece);
+            float width = Util.GetPieceWidth(piece);
             if (first)
             {
                 first = false;
@@ -935,12 +935,6 @@ public class GameGUI : MonoBehaviour
     private void OnResetGrabbedPiece(object arg0)
     {
         SetGrabbedPiece(null);
-    }
-
-    private static float GetPieceWidth(PieceScript piece)
-    {
-        float width = piece.RectTransform.GetWidth();
-        return width > 0f ? width : DataValues.PIECE_WIDTH;
     }
 
     private void Log(object obj)

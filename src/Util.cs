@@ -234,7 +234,7 @@ public static class Util
         return meld == null ? new List<int>() : meld.Where(p => p != null).Select(p => p.PieceCode).ToList();
     }
 
-    private static float GetPieceWidth(PieceScript piece)
+    public static float GetPieceWidth(PieceScript piece)
     {
         float width = piece.RectTransform.GetWidth();
         return width > 0f ? width : DataValues.PIECE_WIDTH;
