@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using com.renredex.goxlib.model.rummymeld;
 using DG.Tweening;
 using RektTransform;
-using Sfs2X.Entities.Data;
 using UnityEngine;
 using UnityEngine.UI.Extensions;
 
@@ -452,7 +451,7 @@ public class GameGUI : MonoBehaviour
             return;
         }
 
-        SendRequest(CReqdataIngameTrumpGet.COMMAND_NAME, new CReqdataIngameTrumpGet().Pack());
+        Overlord.Instance.SendExtensionRequest(CReqdataIngameTrumpGet.COMMAND_NAME, new CReqdataIngameTrumpGet().Pack());
 
         UndoObject undo = CreateUndo(UndoObject.UndoType.UNDO_TRUMP);
         undo.Pickups = new List<PieceScript> { trumpZone.TrumpGamePiece };
@@ -468,7 +467,7 @@ public class GameGUI : MonoBehaviour
     {
         RemoveBoardCopies(undo.PickupsBoardDuplicates);
         TableManager.TrumpZone.Show();
-        SendRequest(CReqdataIngameTrumpUndo.COMMAND_NAME, new CReqdataIngameTrumpUndo().Pack());
+        Overlord.Instance.SendExtensionRequest(CReqdataIngameTrumpUndo.COMMAND_NAME, new CReqdataIngameTrumpUndo().Pack());
     }
 
     /// <summary>The draw pile: in the draw the client asks the server for a new tile.</summary>
@@ -478,7 +477,7 @@ public class GameGUI : MonoBehaviour
             return;
         if (!CanActInState(InGameStateHandler.InGameState.DRAW))
             return;
-        SendRequest(CReqdataIngamePickupNew.COMMAND_NAME, new CReqdataIngamePickupNew().Pack());
+        Overlord.Instance.SendExtensionRequest(CReqdataIngamePickupNew.COMMAND_NAME, new CReqdataIngamePickupNew().Pack());
     }
 
     /// <summary>
@@ -757,7 +756,7 @@ public class GameGUI : MonoBehaviour
 
         CReqdataIngameDiscard request = BuildDiscardRequest(pieceScript.PieceCode);
         Log("SendRequestDiscard: " + Util.LogCardNumberAndColor(pieceScript.PieceCode, true));
-        SendRequest(CReqdataIngameDiscard.COMMAND_NAME, request.Pack());
+        Overlord.Instance.SendExtensionRequest(CReqdataIngameDiscard.COMMAND_NAME, request.Pack());
 
         pieceScript.BoardParent.RemovePieceFromList(pieceScript);
         pieceScript.BoardParent = null;
@@ -917,11 +916,6 @@ public class GameGUI : MonoBehaviour
         // Only a real change is raised, so the meld buttons keep their melding-phase look.
         if (InGameStateHandler.CurrentInGameState != state)
             InGameStateHandler.CurrentInGameState = state;
-    }
-
-    private void SendRequest(string name, SFSObject data)
-    {
-        Overlord.Instance.SendExtensionRequest(name, data);
     }
 
     private void NotifyRed(string term)
