@@ -570,13 +570,13 @@ public class GameGUI : MonoBehaviour
         SetGrabbedPiece(null);
         MeldLine line = args.ToList as MeldLine;
         BoardRow fromRow = args.FromList as BoardRow;
+        BoardPieceMove move = new BoardPieceMove { Piece = piece, BoardParent = fromRow, PiecePosition = fromPosition };
         // A refused drop elsewhere (the discards) leaves the tile's row unchanged: it goes back there.
         if (line == null && piece != null && fromRow != null && piece.BoardParent == fromRow)
-            PutBackOnBoard(new BoardPieceMove { Piece = piece, BoardParent = fromRow, PiecePosition = fromPosition });
+            PutBackOnBoard(move);
         if (piece == null || line == null || fromRow == null)
             return;
 
-        BoardPieceMove move = new BoardPieceMove { Piece = piece, BoardParent = fromRow, PiecePosition = fromPosition };
         MeldZoneScript zone = FindMeldZoneOf(line);
 
         List<PieceScript> trial = new List<PieceScript>(line.Pieces);
